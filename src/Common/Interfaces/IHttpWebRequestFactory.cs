@@ -1,0 +1,10 @@
+namespace Common.Interfaces
+{
+	/// <summary>
+	/// Creates an IHttpWebRequest for the given URI string.
+	/// </summary>
+	public interface IHttpWebRequestFactory
+	{
+		IHttpWebRequest WebRequestCreate(string requestUriString);
+	}
+}

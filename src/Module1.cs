@@ -1,0 +1,71 @@
+using System;
+using System.Threading;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+class Module1 {
+    /// <summary>
+    /// The kernel32 imports below take raw pointers, so callers must run in an unsafe context and
+    /// keep the pointed-to structures pinned or on the stack for the whole call.
+    /// </summary>
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int QueryPerformanceFrequency(_LARGE_INTEGER* p0);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int QueryPerformanceCounter(_LARGE_INTEGER* p0);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int SetCommTimeouts(void* p0, _COMMTIMEOUTS* p1);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int SetCommState(void* p0, _DCB* p1);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int GetCommState(void* p0, _DCB* p1);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int SetupComm(void* p0, UInt32 p1, UInt32 p2);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int CloseHandle(void* p0);
+
+    /// <summary>
+    /// This is the ANSI variant, so the path must be a null-terminated single-byte string.
+    /// </summary>
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern void* CreateFileA(SByte* p0, UInt32 p1, UInt32 p2, _SECURITY_ATTRIBUTES* p3, UInt32 p4, UInt32 p5, void* p6);
+
+    /// <summary>
+    /// The byte count written is returned through the UInt32 pointer. A zero return means failure,
+    /// and the error code can be read because SetLastError is on.
+    /// </summary>
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int WriteFile(void* p0, void* p1, UInt32 p2, UInt32* p3, _OVERLAPPED* p4);
+
+    [DllImport("kernel32", SetLastError=true),
+     System.Security.SuppressUnmanagedCodeSecurityAttribute]
+    public static unsafe extern int ReadFile(void* p0, void* p1, UInt32 p2, UInt32* p3, _OVERLAPPED* p4);
+
+    /// <summary>
+    /// Entry point taking native-style arguments; the arguments are not used and 0 is always
+    /// returned.
+    /// </summary>
+    public static unsafe int WinMain(HINSTANCE__* hInstance, HINSTANCE__* hPrevInstance, SByte* lpCmdLine, int nCmdShow) {
+        // Windows Forms needs a single-threaded apartment on the UI thread, so this must run
+        // before any form is created.
+        Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+        // Blocks until the main form closes, so the return below runs only at shutdown.
+        Application.Run(new Communicator.Communicator1());
+        int ret = 0;
+        return ret;
+    }
+}
