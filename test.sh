@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Builds the stand-ins, the three programs and their tests, then runs every test assembly under
+# mono (in a virtual X display, since the forms need one). Prints "N passed, N failed" last.
+set -u
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+for b in stubs/*/build.sh; do bash "$b" || exit 1; done
+dotnet build Communicator.slnx -nologo -v q || exit 1
+for p in tests/*/*.csproj; do dotnet build "$p" -nologo -v q || exit 1; done
+[ -f out/stubs/mono-config ] && export MONO_CONFIG="$PWD/out/stubs/mono-config"
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+passed=0; failed=0
+for dll in out/*.Tests/*.Tests.dll; do
+  xvfb-run -a mono "$runner" "$dll" -noshadow -xml "${dll%.dll}.xml"
+  read -r t f s <<<"$(python3 -c 'import sys,xml.etree.ElementTree as E; a=E.parse(sys.argv[1]).find("assembly"); print(a.get("total"), int(a.get("failed"))+int(a.get("errors")), a.get("skipped"))' "${dll%.dll}.xml" 2>/dev/null || echo "0 1 0")"
+  passed=$((passed + t - f - s)); failed=$((failed + f))
+done
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ] && [ "$passed" -gt 0 ]
