@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Communicator;
 
 class Module1 {
     /// <summary>
@@ -61,11 +62,35 @@ class Module1 {
     /// </summary>
     public static unsafe int WinMain(HINSTANCE__* hInstance, HINSTANCE__* hPrevInstance, SByte* lpCmdLine, int nCmdShow) {
         // Windows Forms needs a single-threaded apartment on the UI thread, so this must run
-        // before any form is created.
-        Thread.CurrentThread.ApartmentState = ApartmentState.STA;
+        // before any form is created. Main is [STAThread]; Mono throws on setting it again.
+        if (Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+            Thread.CurrentThread.ApartmentState = ApartmentState.STA;
         // Blocks until the main form closes, so the return below runs only at shutdown.
         Application.Run(new Communicator.Communicator1());
         int ret = 0;
         return ret;
     }
 }
+
+// Win32 layouts of the structures the kernel32 declarations above take.
+public struct HINSTANCE__ { public int unused; }
+
+[StructLayout(LayoutKind.Sequential)]
+public struct _DCB {
+    public UInt32 DCBlength, BaudRate, Flags;
+    public UInt16 wReserved, XonLim, XoffLim;
+    public Byte ByteSize, Parity, StopBits;
+    public SByte XonChar, XoffChar, ErrorChar, EofChar, EvtChar;
+    public UInt16 wReserved1;
+}
+
+[StructLayout(LayoutKind.Sequential)]
+public struct _COMMTIMEOUTS {
+    public UInt32 ReadIntervalTimeout, ReadTotalTimeoutMultiplier, ReadTotalTimeoutConstant, WriteTotalTimeoutMultiplier, WriteTotalTimeoutConstant;
+}
+
+[StructLayout(LayoutKind.Sequential)]
+public struct _SECURITY_ATTRIBUTES { public UInt32 nLength; public IntPtr lpSecurityDescriptor; public int bInheritHandle; }
+
+[StructLayout(LayoutKind.Sequential)]
+public struct _OVERLAPPED { public UIntPtr Internal, InternalHigh; public UInt32 Offset, OffsetHigh; public IntPtr hEvent; }
