@@ -1,3 +1,5 @@
+namespace Common.Constants
+{
 /// <summary>
 /// Every member has an explicit number, so new members need new numbers and existing ones must keep
 /// theirs. The values are not contiguous, so they cannot serve as indices.
@@ -87,4 +89,5 @@ public enum Status
 	LoginScreenShown = 79,
 	AppStartedFromWeb = 80,
 	UserAcceptedTermsOfService = 81,
+}
 }

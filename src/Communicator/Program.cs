@@ -83,6 +83,12 @@ namespace Communicator
         [STAThread]
         static int Main(string[] args)
         {
+            if (args.Length == 3 && args[0] == Utility.MessageBoxArgument)
+            {
+                MessageBox.Show(args[2], args[1]);
+                return 0;
+            }
+
             // Configure the log4net configuration file
             XmlConfigurator.Configure();
 
@@ -829,7 +835,7 @@ namespace Communicator
 
                         if (!isLocalPath) // Json is remote
                         {
-                            string localPath = Path.Combine(localAppDataPath, Path.GetFileName(serverAppData.UrlJson));
+                            string localPath = Path.Combine(localAppDataPath, (serverAppData as ApplicationData)?.ApkPackageName ?? string.Empty, Path.GetFileName(serverAppData.UrlJson));
 
                             if (File.Exists(localPath))
                             {
@@ -846,7 +852,7 @@ namespace Communicator
                                     && localAppDataAsApplicationData.MD5Hash != serverAppDataAsApplicationData.MD5Hash)
                                 {
                                     log.Debug($"Another MD5 hash on server. Local hash:'{localAppDataAsApplicationData.MD5Hash}', server hash: '{serverAppDataAsApplicationData.MD5Hash}'");
-                                    string localApkPath = Path.Combine(localAppDataPath, Path.GetFileName(localAppDataAsApplicationData.ApkUrl));
+                                    string localApkPath = Path.Combine(localAppDataPath, localAppDataAsApplicationData.ApkPackageName, Path.GetFileName(localAppDataAsApplicationData.ApkUrl));
 
                                     if (File.Exists(localApkPath))
                                     {

@@ -1,4 +1,5 @@
 using System;
+using Common.Constants;
 
 namespace Common.Interfaces
 {

@@ -1,4 +1,4 @@
-using ServiceStack.DataAnnotations;
+using System.Collections.Generic;
 
 namespace Common.Objects
 {
@@ -19,12 +19,35 @@ namespace Common.Objects
     {
         Unknown = 0,
         Application,
-        Playstore
+        Playstore,
+        Communicator,
+        Url
     }
 
     public enum WindowMode
     {
         Window = 0,
         Fullscreen
+    }
+
+    public class UninstallData
+    {
+        public List<Shortcut> Shortcuts { get; set; } = new List<Shortcut>();
+        public List<UninstallFile> Files { get; set; } = new List<UninstallFile>();
+        public List<string> ExeNames { get; set; } = new List<string>();
+        public string ShortcutUrl { get; set; }
+    }
+
+    public class Shortcut
+    {
+        public string AppId { get; set; }
+        public string FilePath { get; set; }
+        public UninstallShortcutType Type { get; set; }
+    }
+
+    public class UninstallFile
+    {
+        public string AppId { get; set; }
+        public string FilePath { get; set; }
     }
 }

@@ -37,10 +37,6 @@ namespace Communicator.Emulator
 
         void Stop();
 
-        void Pause();
-
-        void Restart();
-
         bool IsRunning();
 
         bool IsLoaded();

@@ -1,10 +1,8 @@
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using Common.Exceptions;
 using Common.Extensions;
 using log4net;
-using Common.Registries;
 using System;
 using System.Collections.Generic;
 using Common.Utils;

@@ -380,13 +380,13 @@ namespace Communicator.Emulator.VirtualBox {
 								continue;
 							}
 							if(state.Buffer[offset]==(byte)(10)){
-								if(offset>2){
+								if(offset-1>count){
 									if(state.Stream==null){
 										state.Stream=new System.IO.MemoryStream();
 									}
-									state.Stream.Write(state.Buffer,0,offset-2);
+									state.Stream.Write(state.Buffer,count,offset-1-count);
 								}
-								count=offset;
+								count=offset+1;
 								
 									
 								// Stream is disposed whether parsing succeeds or not, so the next
