@@ -208,7 +208,7 @@ namespace Communicator
                                 applicationData.IconUrl,
                                 appFilesFolder,
                                 ProductSettings.InstallPath,
-                                launchingArgs.JsonFile,
+                                localJsonFilePath,
                                 iconUri,
                                 ShortcutType.Communicator);
                         }
