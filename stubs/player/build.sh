@@ -10,5 +10,8 @@ if [ ! out/stubs/player/mobiplayer.exe -nt stubs/player/mobiplayer.c ]; then
   gcc -O2 -Wall -o out/stubs/player/mobiplayer.exe stubs/player/mobiplayer.c
 fi
 cp stubs/player/mobiplayer.py out/stubs/player/
-cp -p out/stubs/player/mobiplayer.exe stubs/player/mobiplayer.py out/Launcher/BelvoTo/player/
+# copy then rename, so a player still running from an earlier launch does not block the update
+cp -p out/stubs/player/mobiplayer.exe out/Launcher/BelvoTo/player/.mobiplayer.exe.new
+mv -f out/Launcher/BelvoTo/player/.mobiplayer.exe.new out/Launcher/BelvoTo/player/mobiplayer.exe
+cp stubs/player/mobiplayer.py out/Launcher/BelvoTo/player/
 ln -sfn BelvoTo/player/mobiplayer.exe out/Launcher/mobiplayer.exe

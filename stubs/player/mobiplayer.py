@@ -48,7 +48,6 @@ class Player:
         self.mode, self.conn = mode, conn
         self.workspace = None
         self.app_running = False
-        self.installed_file = os.path.join(HERE, "installed.json")
 
     def send(self, *responses):
         # All answers to one command go out in one write, so the launcher reads them together.
@@ -71,6 +70,8 @@ class Player:
         self.workspace = p.get("Workspace") or ""
         if not os.path.isdir(self.workspace):
             os.makedirs(self.workspace, exist_ok=True)
+        # What this player has installed (package -> APK md5) is kept in its workspace.
+        self.installed_file = os.path.join(self.workspace, "player-installed.json")
         self.send(("PlayerStarted", None, "Player started, workspace " + self.workspace))
 
     def start_app(self, p):
