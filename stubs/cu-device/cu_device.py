@@ -154,11 +154,7 @@ def serve(read, write, login):
             return
 
 
-def tcp_server():
-    srv = socket.socket()
-    srv.setsockopt(socket.SOL_SOCKET, socket.SO_REUSEADDR, 1)
-    srv.bind((args.host, args.port))
-    srv.listen(4)
+def tcp_server(srv):
     while True:
         c, _ = srv.accept()
 
@@ -168,32 +164,35 @@ def tcp_server():
         threading.Thread(target=run, daemon=True).start()
 
 
-def udp_server():
-    u = socket.socket(socket.AF_INET, socket.SOCK_DGRAM)
-    u.bind((args.host, args.udp_port))
+def udp_server(u):
     while True:
         data, addr = u.recvfrom(512)
         if data.startswith(b"REQ:search"):
             u.sendto(("CU;%s#" % args.name).encode(), addr)
 
 
-def serial_line():
-    master, slave = os.openpty()
-    tty.setraw(slave)
-    os.makedirs(args.comdir, exist_ok=True)
-    link = os.path.join(args.comdir, args.com)
-    if os.path.lexists(link):
-        os.remove(link)
-    os.symlink(os.ttyname(slave), link)
-
+def serial_line(master):
     def write(b):
         os.write(master, b)
     while True:   # no login on the serial line
         serve(lambda: os.read(master, 4096), write, True)
 
 
-for t in (printer, tcp_server, udp_server, serial_line):
-    threading.Thread(target=t, daemon=True).start()
+srv = socket.socket()
+srv.setsockopt(socket.SOL_SOCKET, socket.SO_REUSEADDR, 1)
+srv.bind((args.host, args.port))
+srv.listen(4)
+udp = socket.socket(socket.AF_INET, socket.SOCK_DGRAM)
+udp.bind((args.host, args.udp_port))
+master, slave = os.openpty()
+tty.setraw(slave)
+os.makedirs(args.comdir, exist_ok=True)
+link = os.path.join(args.comdir, args.com)
+if os.path.lexists(link):
+    os.remove(link)
+os.symlink(os.ttyname(slave), link)
+for t, a in ((printer, ()), (tcp_server, (srv,)), (udp_server, (udp,)), (serial_line, (master,))):
+    threading.Thread(target=t, args=a, daemon=True).start()
 print("CU stand-in: TCP %s:%d, UDP %d, serial %s" % (args.host, args.port, args.udp_port,
                                                        os.path.join(args.comdir, args.com)), flush=True)
 while True:
