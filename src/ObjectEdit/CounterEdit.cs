@@ -343,7 +343,7 @@ namespace ObjectEdit
         CU.ObjectData.Direction = true;
       else
         CU.ObjectData.Direction = false;
-      if (CounterZeros.Checked == true)
+      if (CounterBlanks.Checked == true)
         CU.ObjectData.Leadin = true;
       else
         CU.ObjectData.Leadin = false;

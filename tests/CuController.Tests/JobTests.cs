@@ -134,6 +134,7 @@ namespace CuController.Tests
           Assert.Empty(left);
           Assert.Equal("CU font file (*.fnt) not found", message ?? "no message");
 
+          files.SelectedIndex = 0;   // the box stays on "New file..." after the error
           left = Answer(FileDialog(Path.Combine(dir, "promo.prn")));
           files.SelectedIndex = files.Items.Count - 1;
           Assert.Empty(left);
@@ -204,6 +205,18 @@ namespace CuController.Tests
         string read = null;
         EditObject(f, obj, d => read = Get<Control>(d, field).Text, ok.Replace("OK", "Cancel"));
         Assert.Equal(value, read);
+      });
+    }
+
+    [Fact]
+    public void C8_CounterSavedUnchangedKeepsItsChoices()
+    {
+      OnForm(f =>
+      {
+        ConnectEthernet(f);
+        EditObject(f, "Counter 1", d => { }, "CounterOK");
+        Assert.False(CU.ObjectData.Leadin);
+        Assert.True(CU.ObjectData.Direction);
       });
     }
 
