@@ -4,8 +4,8 @@
 set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
-for b in stubs/*/build.sh; do bash "$b" || exit 1; done
 dotnet build Communicator.slnx -nologo -v q || exit 1
+for b in stubs/*/build.sh; do bash "$b" || exit 1; done
 for p in tests/*/*.csproj; do dotnet build "$p" -nologo -v q || exit 1; done
 [ -f out/stubs/mono-config ] && export MONO_CONFIG="$PWD/out/stubs/mono-config"
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
