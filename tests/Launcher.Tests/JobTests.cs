@@ -1,0 +1,146 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+namespace Launcher.Tests
+{
+  // One test per launcher job (SCOPE.md L1-L9), each starting Communicator.exe against the stand-ins.
+  public class JobTests : LauncherTest
+  {
+    string AppJson => Path.Combine(Store, "app.json");
+
+    [Fact]
+    public void L1_LaunchesFromLocalJsonThenReusesTheFiles()
+    {
+      Assert.Equal(0, Launch("ok", AppJson));
+      foreach (var f in new[] { "com.example.demo.apk", "main.1.com.example.demo.obb", "config.arm64_v8a.apk" })
+        Assert.Equal(new FileInfo(Path.Combine(Store, "files", f)).Length, new FileInfo(Path.Combine(AppFolder, f)).Length);
+      string saved = File.ReadAllText(Path.Combine(AppFolder, "com.example.demo.json"));
+      Assert.Contains("\"ApkUrl\":\"http://127.0.0.1:45080/files/com.example.demo.apk\"", saved);
+      Assert.Contains("<AppId>com.example.demo</AppId>", File.ReadAllText(Path.Combine(Data, "UninstallData.xml")));
+      Assert.Contains("\"State\": \"PlayerWindowShown\"", File.ReadAllText(PlayerLog));
+
+      var apkTime = File.GetLastWriteTimeUtc(Path.Combine(AppFolder, "com.example.demo.apk"));
+      Assert.Equal(0, Launch("ok", AppJson));
+      Assert.Contains("3 files of 'com.example.demo', 0 to download.", Output);
+      Assert.Equal(apkTime, File.GetLastWriteTimeUtc(Path.Combine(AppFolder, "com.example.demo.apk")));
+    }
+
+    [Fact]
+    public void L2_LaunchesThroughTheWeb()
+    {
+      Assert.Equal(0, Launch("ok", "web=com.example.demo"));
+      Assert.Contains("\"Status\":\"AppStartedFromWeb\"", Statistics);
+      Assert.True(File.Exists(Path.Combine(AppFolder, "com.example.demo.apk")));
+      Assert.Equal(1, Launch("ok", "web="));
+    }
+
+    [Fact]
+    public void L3_LaunchesFromTheUriProtocol()
+    {
+      Assert.Equal(0, Launch("ok", "belvoto:?json=http://127.0.0.1:45080/api30/getAppJson/en/com.example.demo.json&extId=ext-42"));
+      Assert.Contains("\"State\": \"PlayerWindowShown\"", File.ReadAllText(PlayerLog));
+      Assert.Contains("\"ExtensionId\":\"ext-42\"", Statistics);
+    }
+
+    [Fact]
+    public void L3_UriWithoutQueryExitsWithoutLaunching()
+    {
+      Assert.Equal(0, Launch("ok", "belvoto:"));
+      Assert.False(File.Exists(PlayerLog));
+    }
+
+    [Fact]
+    public void L4_HideformReportsToTheProgressWindow()
+    {
+      Assert.Equal(0, Launch("ok", AppJson, "hideform"));
+      WaitFor(() => WindowCalls.Contains("ProgressComplete"), 10);
+      Assert.Contains("SetProgressValue 100 Communicator", WindowCalls);
+      Assert.DoesNotContain("Form reference cleaned", Output);
+    }
+
+    [Theory]
+    [InlineData("hide", "\"EditMode\":false")]
+    [InlineData("edit", "\"EditMode\":true")]
+    public void L5_HideAndEditModes(string mode, string sentToPlayer)
+    {
+      Assert.Equal(0, Launch("ok", AppJson, mode));
+      Assert.Contains(sentToPlayer, File.ReadAllText(PlayerLog));
+    }
+
+    [Fact]
+    public void L6_DisabledAppShowsItsFormAndExits1OnOk()
+    {
+      int exit = -1;
+      var launch = new Thread(() => exit = Launch("ok", Path.Combine(Store, "disabled.json")));
+      launch.Start();
+      string window = "";
+      WaitFor(() => (window = Run("xdotool", "search --onlyvisible --name \"^Demo Game$\"")).Length > 0, 60);
+      Run("xdotool", "key --window " + window.Split('\n')[0] + " Return");
+      Assert.True(launch.Join(60000));
+      Assert.Equal(1, exit);
+      Assert.False(File.Exists(PlayerLog));
+    }
+
+    [Theory]
+    [InlineData("start-hyperv", "", 1, "Game Player cannot start when Hyper-V is enabled", "")]
+    [InlineData("start-powersaver", "", 1, "Power saving mode is enabled", "")]
+    [InlineData("start-unknown", "hideform", 1, null, "CollectErrorReports")]
+    [InlineData("app-backend", "", 1, "--message-box Error", "")]
+    [InlineData("app-fail", "hideform", 1, null, "CollectErrorReports")]
+    [InlineData("close-while-running", "hideform", 1, null, "CollectErrorReports")]
+    [InlineData("login-closed", "", 0, null, "")]
+    public void L7_PlayerFailures(string playerMode, string launchMode, int exitCode, string message, string report)
+    {
+      Assert.Equal(exitCode, Launch(playerMode, AppJson, launchMode));
+      var boxes = MessageBoxes();
+      if (message == null)
+        Assert.Empty(boxes);
+      else
+        Assert.Contains(boxes, b => b.Contains(message));
+      Assert.Contains(report, WindowCalls);
+    }
+
+    [Fact]
+    public void L8_VideoIsReusedWhileItsSizeMatches()
+    {
+      string video = Path.Combine(Data, "video", "intro.mp4");
+      Assert.Equal(0, Launch("ok", AppJson));
+      Assert.Equal(new FileInfo(Path.Combine(Store, "files", "intro.mp4")).Length, new FileInfo(video).Length);
+      Assert.Equal(0, Launch("ok", AppJson));
+      Assert.Contains("is matching to the size of file", Output);
+      File.AppendAllText(Path.Combine(Store, "files", "intro.mp4"), "longer now");
+      Assert.Equal(0, Launch("ok", AppJson));
+      Assert.Contains("size isn't original, downloading", Output);
+      Assert.Equal(new FileInfo(Path.Combine(Store, "files", "intro.mp4")).Length, new FileInfo(video).Length);
+    }
+
+    [Fact]
+    public void L8_NoPingAnswerShowsTheConnectionMessageAndLaunches()
+    {
+      // A copy of the installed launcher whose PingServers names a closed port.
+      string copy = NewDir("launcher");
+      Run("cp", $"-a \"{Root}/out/Launcher/.\" \"{copy}\"");
+      string config = Path.Combine(copy, "Communicator.exe.config");
+      File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:45080/ping", "http://127.0.0.1:1/ping"));
+      Assert.Equal(0, LaunchExe(Path.Combine(copy, "Communicator.exe"), "ok", AppJson));
+      Assert.Contains(MessageBoxes(), b => b.Contains("Demo Game Please enable your Internet connection."));
+      Directory.Delete(copy, true);
+    }
+
+    [Fact]
+    public void L9_StatisticsReachTheServer()
+    {
+      Assert.Equal(0, Launch("ok", AppJson));
+      string hwid = File.ReadAllText(Path.Combine(Data, "hwid"));
+      var lines = Statistics.Split('\n');
+      foreach (var status in new[] { "CommunicatorInitialization", "DownloadApkBegin", "StartEmulator" })
+        Assert.Contains(lines, l => l.StartsWith("action ") && l.Contains($"\"Status\":\"{status}\"") && l.Contains(hwid));
+      // The shell COM objects can't be created under Mono: that failure is reported too.
+      Assert.Contains(lines, l => l.StartsWith("exception ") && l.Contains("Can't create the shortcut"));
+    }
+  }
+}
