@@ -53,7 +53,7 @@ namespace Launcher.Tests
     public int LaunchExe(string exe, string playerMode, params string[] args)
     {
       string log = Path.Combine(Data, "launcher-" + Guid.NewGuid().ToString("N") + ".log");
-      string line = string.Join(" ", new[] { exe }.Concat(args).Concat(new[] { "--localAppDataPath=" + Data }).Select(Quote));
+      string line = string.Join(" ", new[] { exe }.Concat(args.Where(a => a.Length > 0)).Concat(new[] { "--localAppDataPath=" + Data }).Select(Quote));
       var info = new ProcessStartInfo("/bin/sh", $"-c {Quote($"exec mono {line} > {Quote(log)} 2>&1")}") { UseShellExecute = false, WorkingDirectory = Root };
       info.EnvironmentVariables["MONO_CONFIG"] = Path.Combine(Root, "out/stubs/mono-config");
       info.EnvironmentVariables["MONO_IOMAP"] = "all";
@@ -74,25 +74,26 @@ namespace Launcher.Tests
     }
 
     // Command lines of the message box processes this test's launches started.
-    public List<string> MessageBoxes() => OwnProcesses().Where(p => p.Value.Contains("--message-box")).Select(p => p.Value).ToList();
+    public List<string> MessageBoxes() => OwnMessageBoxes().Values.ToList();
 
     public void KillMessageBoxes()
     {
-      foreach (var p in OwnProcesses().Where(p => p.Value.Contains("--message-box")))
+      foreach (int pid in OwnMessageBoxes().Keys)
       {
-        try { Process.GetProcessById(p.Key).Kill(); } catch (Exception) { }
+        try { Process.GetProcessById(pid).Kill(); } catch (Exception) { }
       }
     }
 
-    Dictionary<int, string> OwnProcesses()
+    Dictionary<int, string> OwnMessageBoxes()
     {
       var found = new Dictionary<int, string>();
       foreach (var dir in Directory.GetDirectories("/proc"))
       {
         try
         {
-          if (int.TryParse(Path.GetFileName(dir), out int pid) && File.ReadAllText(dir + "/environ").Contains("LAUNCHER_TEST_RUN=" + runMark))
-            found[pid] = File.ReadAllText(dir + "/cmdline").Replace('\0', ' ');
+          string cmdline = File.ReadAllText(dir + "/cmdline").Replace('\0', ' ');
+          if (cmdline.Contains("--message-box") && File.ReadAllText(dir + "/environ").Contains("LAUNCHER_TEST_RUN=" + runMark))
+            found[int.Parse(Path.GetFileName(dir))] = cmdline;
         }
         catch (Exception) { }
       }

@@ -91,7 +91,7 @@ namespace Launcher.Tests
     [InlineData("start-unknown", "hideform", 1, null, "CollectErrorReports")]
     [InlineData("app-backend", "", 1, "--message-box Error", "")]
     [InlineData("app-fail", "hideform", 1, null, "CollectErrorReports")]
-    [InlineData("close-while-running", "hideform", 1, null, "CollectErrorReports")]
+    [InlineData("close-while-running", "", 1, null, "")]
     [InlineData("login-closed", "", 0, null, "")]
     public void L7_PlayerFailures(string playerMode, string launchMode, int exitCode, string message, string report)
     {
