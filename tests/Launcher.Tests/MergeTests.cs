@@ -34,6 +34,17 @@ namespace Launcher.Tests
     }
 
     [Fact]
+    public void ApkThePlayerCannotFindEndsInExit1WithTheErrorReported()
+    {
+      File.WriteAllText(Path.Combine(Store, "api30/getAppJson/en/com.example.demo.json"),
+        File.ReadAllText(Path.Combine(Store, "api30/getAppJson/en/com.example.demo.json")).Replace("files/com.example.demo.apk", "files/missing.apk"));
+      Assert.Equal(1, Launch("ok", Path.Combine(Store, "app.json"), "hideform"));
+      Assert.Contains("Can't download 'http://127.0.0.1:45080/files/missing.apk'", Output);
+      Assert.Contains("StartApplicationFailed", File.ReadAllText(PlayerLog));
+      Assert.Contains("CollectErrorReports", WindowCalls);
+    }
+
+    [Fact]
     public void PackageNameThatIsNoFolderNameIsRefused()
     {
       Directory.CreateDirectory(Path.Combine(Store, "api30/getAppJson/en"));
