@@ -11,7 +11,10 @@ for p in tests/*/*.csproj; do dotnet build "$p" -nologo -v q || exit 1; done
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 passed=0; failed=0
 for dll in out/*.Tests/*.Tests.dll; do
-  xvfb-run -a mono "$runner" "$dll" -noshadow -xml "${dll%.dll}.xml"
+  # A fresh home a run: the programs keep state there (Mono's file dialog, desktop, app data).
+  home=$(mktemp -d); rm -f "${dll%.dll}.xml"
+  HOME=$home xvfb-run -a mono "$runner" "$dll" -noshadow -xml "${dll%.dll}.xml"
+  rm -rf "$home"
   read -r t f s <<<"$(python3 -c 'import sys,xml.etree.ElementTree as E; a=E.parse(sys.argv[1]).find("assembly"); print(a.get("total"), int(a.get("failed"))+int(a.get("errors")), a.get("skipped"))' "${dll%.dll}.xml" 2>/dev/null || echo "0 1 0")"
   passed=$((passed + t - f - s)); failed=$((failed + f))
 done
