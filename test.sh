@@ -4,6 +4,8 @@
 set -u
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
+# The player's port 45000 is in Linux's ephemeral range; reserved, a launch can't connect to itself.
+r=$(cat /proc/sys/net/ipv4/ip_local_reserved_ports 2>/dev/null); case ",$r," in *,45000,*) ;; *) echo "${r:+$r,}45000" >/proc/sys/net/ipv4/ip_local_reserved_ports || echo "port 45000 not reserved" >&2;; esac
 dotnet build Communicator.slnx -nologo -v q || exit 1
 for b in stubs/*/build.sh; do bash "$b" || exit 1; done
 for p in tests/*/*.csproj; do dotnet build "$p" -nologo -v q || exit 1; done
