@@ -73,24 +73,50 @@ class Module1 {
 }
 
 // Win32 layouts of the structures the kernel32 declarations above take.
-public struct HINSTANCE__ { public int unused; }
+public struct HINSTANCE__ {
+    public int unused;
+}
 
 [StructLayout(LayoutKind.Sequential)]
 public struct _DCB {
-    public UInt32 DCBlength, BaudRate, Flags;
-    public UInt16 wReserved, XonLim, XoffLim;
-    public Byte ByteSize, Parity, StopBits;
-    public SByte XonChar, XoffChar, ErrorChar, EofChar, EvtChar;
+    public UInt32 DCBlength;
+    public UInt32 BaudRate;
+    public UInt32 Flags;
+    public UInt16 wReserved;
+    public UInt16 XonLim;
+    public UInt16 XoffLim;
+    public Byte ByteSize;
+    public Byte Parity;
+    public Byte StopBits;
+    public SByte XonChar;
+    public SByte XoffChar;
+    public SByte ErrorChar;
+    public SByte EofChar;
+    public SByte EvtChar;
     public UInt16 wReserved1;
 }
 
 [StructLayout(LayoutKind.Sequential)]
 public struct _COMMTIMEOUTS {
-    public UInt32 ReadIntervalTimeout, ReadTotalTimeoutMultiplier, ReadTotalTimeoutConstant, WriteTotalTimeoutMultiplier, WriteTotalTimeoutConstant;
+    public UInt32 ReadIntervalTimeout;
+    public UInt32 ReadTotalTimeoutMultiplier;
+    public UInt32 ReadTotalTimeoutConstant;
+    public UInt32 WriteTotalTimeoutMultiplier;
+    public UInt32 WriteTotalTimeoutConstant;
 }
 
 [StructLayout(LayoutKind.Sequential)]
-public struct _SECURITY_ATTRIBUTES { public UInt32 nLength; public IntPtr lpSecurityDescriptor; public int bInheritHandle; }
+public struct _SECURITY_ATTRIBUTES {
+    public UInt32 nLength;
+    public IntPtr lpSecurityDescriptor;
+    public int bInheritHandle;
+}
 
 [StructLayout(LayoutKind.Sequential)]
-public struct _OVERLAPPED { public UIntPtr Internal, InternalHigh; public UInt32 Offset, OffsetHigh; public IntPtr hEvent; }
+public struct _OVERLAPPED {
+    public UIntPtr Internal;
+    public UIntPtr InternalHigh;
+    public UInt32 Offset;
+    public UInt32 OffsetHigh;
+    public IntPtr hEvent;
+}

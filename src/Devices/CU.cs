@@ -14,27 +14,85 @@ namespace Devices
 {
   public class CU
   {
-    public struct VersionInfo { public string release, uPVersion, FPGAVersion, enetVersion; }
-    public struct SysTimeInfo { public int minute, hour, day, month, year; public string time, date; }
-    public struct StatusInfo { public string selectedFile; public bool printActive; public int printCount; public SysTimeInfo sysTime; }
+    public struct VersionInfo
+    {
+      public string release;
+      public string uPVersion;
+      public string FPGAVersion;
+      public string enetVersion;
+    }
+
+    public struct SysTimeInfo
+    {
+      public int minute;
+      public int hour;
+      public int day;
+      public int month;
+      public int year;
+      public string time;
+      public string date;
+    }
+
+    public struct StatusInfo
+    {
+      public string selectedFile;
+      public bool printActive;
+      public int printCount;
+      public SysTimeInfo sysTime;
+    }
+
     public struct ObjectInfo
     {
-      public bool Active, Barcode, Direction, Leadin;
-      public string Text, Format;
-      public int Offset, HourOffset, Count, Max, Min, Decimals, Repeat, ObjType, ObjNr, Symbology;
+      public bool Active;
+      public bool Barcode;
+      public bool Direction;
+      public bool Leadin;
+      public string Text;
+      public string Format;
+      public int Offset;
+      public int HourOffset;
+      public int Count;
+      public int Max;
+      public int Min;
+      public int Decimals;
+      public int Repeat;
+      public int ObjType;
+      public int ObjNr;
+      public int Symbology;
     }
-    public struct ParmsInfo { public int StartDelay, FireMode, Position, Velocity; public bool Edge, Direction, Endless; }
-    public class CUInfo { public string Name, IP; }
-    public class CUList { public CUInfo[] CUDevice = new CUInfo[MaxCUs]; }
+
+    public struct ParmsInfo
+    {
+      public int StartDelay;
+      public int FireMode;
+      public int Position;
+      public int Velocity;
+      public bool Edge;
+      public bool Direction;
+      public bool Endless;
+    }
+
+    public class CUInfo
+    {
+      public string Name;
+      public string IP;
+    }
+
+    public class CUList
+    {
+      public CUInfo[] CUDevice = new CUInfo[MaxCUs];
+    }
 
     public const int MaxCUs = 16;
     public const int SearchPort = 1500;      // UDP port the CUs answer discovery on
     public const int ReplyTimeout = 3000;    // ms to wait for a reply
     const string NoReply = "RES:-1";
 
-    public static bool connected, EnetConn;
+    public static bool connected;
+    public static bool EnetConn;
     public static int FoundCUs;
-    public static string DeviceName, rcv;
+    public static string DeviceName;
+    public static string rcv;
     public static char LastEndChar;
     public static VersionInfo version;
     public static StatusInfo status;
@@ -47,7 +105,9 @@ namespace Devices
     IntPtr com = new IntPtr(-1);
     bool timedOut;
 
-    /// <summary>Asks the address of the CUSearchAddress setting for CUs and lists those answering.</summary>
+    /// <summary>
+    /// Asks the address of the CUSearchAddress setting for CUs and lists those answering.
+    /// </summary>
     public void SearchCUs()
     {
       FoundCUs = 0;
@@ -59,7 +119,11 @@ namespace Devices
         DateTime end = DateTime.Now.AddMilliseconds(700);
         while (DateTime.Now < end && FoundCUs < MaxCUs)
         {
-          if (udp.GetAvailable() == 0) { Thread.Sleep(20); continue; }
+          if (udp.GetAvailable() == 0)
+          {
+            Thread.Sleep(20);
+            continue;
+          }
           var from = new IPEndPoint(IPAddress.Any, 0);
           string[] f = Encoding.UTF8.GetString(udp.Receive(ref from)).TrimEnd('#').Split(';');
           if (f.Length > 1 && f[0] == "CU")
@@ -68,7 +132,9 @@ namespace Devices
       }
     }
 
-    /// <summary>Opens TCP to ip:port and sends the password as login, or opens COM(port+1). -1 on failure.</summary>
+    /// <summary>
+    /// Opens TCP to ip:port and sends the password as login, or opens COM(port+1). -1 on failure.
+    /// </summary>
     public unsafe int Connect(bool ethernet, string ip, int port, string password)
     {
       EnetConn = ethernet;
@@ -81,7 +147,11 @@ namespace Devices
           stream = tcp.GetStream();
           stream.ReadTimeout = ReplyTimeout;
         }
-        catch (SocketException) { tcp.Close(); return -1; }
+        catch (SocketException)
+        {
+          tcp.Close();
+          return -1;
+        }
         SendMsg("LOG:" + password + "#");
         return 0;
       }
@@ -93,7 +163,10 @@ namespace Devices
       _DCB dcb;
       Module1.SetupComm(com.ToPointer(), 4096, 4096);
       Module1.GetCommState(com.ToPointer(), &dcb);
-      dcb.BaudRate = 9600; dcb.ByteSize = 8; dcb.Parity = 0; dcb.StopBits = 0;
+      dcb.BaudRate = 9600;
+      dcb.ByteSize = 8;
+      dcb.Parity = 0;
+      dcb.StopBits = 0;
       Module1.SetCommState(com.ToPointer(), &dcb);
       _COMMTIMEOUTS t = new _COMMTIMEOUTS { ReadTotalTimeoutConstant = ReplyTimeout, WriteTotalTimeoutConstant = ReplyTimeout };
       Module1.SetCommTimeouts(com.ToPointer(), &t);
@@ -102,18 +175,31 @@ namespace Devices
 
     public unsafe void Disconnect()
     {
-      if (tcp != null) { tcp.Close(); tcp = null; stream = null; }
-      if (com != new IntPtr(-1)) { Module1.CloseHandle(com.ToPointer()); com = new IntPtr(-1); }
+      if (tcp != null)
+      {
+        tcp.Close();
+        tcp = null;
+        stream = null;
+      }
+      if (com != new IntPtr(-1))
+      {
+        Module1.CloseHandle(com.ToPointer());
+        com = new IntPtr(-1);
+      }
     }
 
-    public unsafe void SendMsg(string msg)
+    public void SendMsg(string msg)
     {
       Write(Encoding.UTF8.GetBytes(msg));
     }
 
     unsafe void Write(byte[] data)
     {
-      if (EnetConn) { stream?.Write(data, 0, data.Length); return; }
+      if (EnetConn)
+      {
+        stream?.Write(data, 0, data.Length);
+        return;
+      }
       uint n;
       fixed (byte* p = data)
         Module1.WriteFile(com.ToPointer(), p, (uint)data.Length, &n, null);
@@ -123,16 +209,25 @@ namespace Devices
     {
       if (EnetConn)
       {
-        try { return stream == null ? -1 : stream.ReadByte(); }
-        catch (IOException) { return -1; }
+        try
+        {
+          return stream == null ? -1 : stream.ReadByte();
+        }
+        catch (IOException)
+        {
+          return -1;
+        }
       }
-      byte b; uint n = 0;
+      byte b;
+      uint n = 0;
       if (com == new IntPtr(-1) || Module1.ReadFile(com.ToPointer(), &b, 1, &n, null) == 0 || n == 0)
         return -1;
       return b;
     }
 
-    /// <summary>Next field of a reply, up to ';' or '#' (kept in LastEndChar). No reply gives "RES:-1".</summary>
+    /// <summary>
+    /// Next field of a reply, up to ';' or '#' (kept in LastEndChar). No reply gives "RES:-1".
+    /// </summary>
     public string ReadNextMsg()
     {
       var field = new MemoryStream();
@@ -151,7 +246,9 @@ namespace Devices
       return Encoding.UTF8.GetString(field.ToArray());
     }
 
-    /// <summary>Reads one reply into rcv and returns its result number, -1 when none came.</summary>
+    /// <summary>
+    /// Reads one reply into rcv and returns its result number, -1 when none came.
+    /// </summary>
     public int ReceiveMsg()
     {
       ReadFields();
@@ -183,9 +280,16 @@ namespace Devices
       return i >= 0 && int.TryParse(reply.Substring(i + 4).TrimEnd('#', ';'), out n) ? n : -1;
     }
 
-    static int Int(string s) { int n; int.TryParse(s, out n); return n; }
+    static int Int(string s)
+    {
+      int n;
+      int.TryParse(s, out n);
+      return n;
+    }
 
-    /// <summary>Fills DeviceName and version from "name;release;uP;FPGA;enet".</summary>
+    /// <summary>
+    /// Fills DeviceName and version from "name;release;uP;FPGA;enet".
+    /// </summary>
     public void reqVersionInfo()
     {
       SendMsg("REQ:ver#");
@@ -199,7 +303,9 @@ namespace Devices
       version.enetVersion = f[4];
     }
 
-    /// <summary>Fills status from "file;active;count;hour;minute;day;month;year".</summary>
+    /// <summary>
+    /// Fills status from "file;active;count;hour;minute;day;month;year".
+    /// </summary>
     public void reqStatusInfo()
     {
       SendMsg("REQ:status#");
@@ -219,9 +325,20 @@ namespace Devices
     }
 
     // The caller reads these replies with ReadNextMsg.
-    public void reqFileDir() { SendMsg("REQ:dir#"); }
-    public void reqObjectList() { SendMsg("REQ:objects#"); }
-    public void reqObjectData(int type, int nr) { SendMsg("REQ:object;" + type + ";" + nr + "#"); }
+    public void reqFileDir()
+    {
+      SendMsg("REQ:dir#");
+    }
+
+    public void reqObjectList()
+    {
+      SendMsg("REQ:objects#");
+    }
+
+    public void reqObjectData(int type, int nr)
+    {
+      SendMsg("REQ:object;" + type + ";" + nr + "#");
+    }
 
     // Reads "lead;name;value#" entries up to the RES field; calls set(name, value).
     void ReadEntries(Action<string, string> set)
@@ -229,7 +346,8 @@ namespace Devices
       string lead;
       while (!(lead = ReadNextMsg()).StartsWith("RES:"))
       {
-        string name = ReadNextMsg(), value = "";
+        string name = ReadNextMsg();
+        string value = "";
         while (LastEndChar != '#')
           value += (value.Length > 0 ? ";" : "") + ReadNextMsg();
         set(name, value);
@@ -244,29 +362,66 @@ namespace Devices
       {
         switch (name)
         {
-          case "Active": ObjectData.Active = v == "1"; break;
-          case "Barcode": ObjectData.Barcode = v == "1"; break;
-          case "Direction": ObjectData.Direction = v == "1"; break;
-          case "Leadin": ObjectData.Leadin = v == "1"; break;
-          case "Text": ObjectData.Text = v; break;
-          case "Format": ObjectData.Format = v; break;
-          case "Offset": ObjectData.Offset = Int(v); break;
-          case "HourOffset": ObjectData.HourOffset = Int(v); break;
-          case "Count": ObjectData.Count = Int(v); break;
-          case "Max": ObjectData.Max = Int(v); break;
-          case "Min": ObjectData.Min = Int(v); break;
-          case "Decimals": ObjectData.Decimals = Int(v); break;
-          case "Repeat": ObjectData.Repeat = Int(v); break;
-          case "ObjType": ObjectData.ObjType = Int(v); break;
-          case "ObjNr": ObjectData.ObjNr = Int(v); break;
-          case "Symbology": ObjectData.Symbology = Int(v); break;
+          case "Active":
+            ObjectData.Active = v == "1";
+            break;
+          case "Barcode":
+            ObjectData.Barcode = v == "1";
+            break;
+          case "Direction":
+            ObjectData.Direction = v == "1";
+            break;
+          case "Leadin":
+            ObjectData.Leadin = v == "1";
+            break;
+          case "Text":
+            ObjectData.Text = v;
+            break;
+          case "Format":
+            ObjectData.Format = v;
+            break;
+          case "Offset":
+            ObjectData.Offset = Int(v);
+            break;
+          case "HourOffset":
+            ObjectData.HourOffset = Int(v);
+            break;
+          case "Count":
+            ObjectData.Count = Int(v);
+            break;
+          case "Max":
+            ObjectData.Max = Int(v);
+            break;
+          case "Min":
+            ObjectData.Min = Int(v);
+            break;
+          case "Decimals":
+            ObjectData.Decimals = Int(v);
+            break;
+          case "Repeat":
+            ObjectData.Repeat = Int(v);
+            break;
+          case "ObjType":
+            ObjectData.ObjType = Int(v);
+            break;
+          case "ObjNr":
+            ObjectData.ObjNr = Int(v);
+            break;
+          case "Symbology":
+            ObjectData.Symbology = Int(v);
+            break;
         }
       });
     }
 
-    static string B(bool b) { return b ? "1" : "0"; }
+    static string B(bool b)
+    {
+      return b ? "1" : "0";
+    }
 
-    /// <summary>Writes ObjectData to object nr of the type; the device keeps the fields the object has.</summary>
+    /// <summary>
+    /// Writes ObjectData to object nr of the type; the device keeps the fields the object has.
+    /// </summary>
     public int SetObjectData(int type, int nr)
     {
       ObjectInfo o = ObjectData;
@@ -285,13 +440,27 @@ namespace Devices
       {
         switch (name)
         {
-          case "StartDelay": ParmsData.StartDelay = Int(v); break;
-          case "Edge": ParmsData.Edge = v == "1"; break;
-          case "Direction": ParmsData.Direction = v == "1"; break;
-          case "Endless": ParmsData.Endless = v == "1"; break;
-          case "FireMode": ParmsData.FireMode = Int(v); break;
-          case "Position": ParmsData.Position = Int(v); break;
-          case "Velocity": ParmsData.Velocity = Int(v); break;
+          case "StartDelay":
+            ParmsData.StartDelay = Int(v);
+            break;
+          case "Edge":
+            ParmsData.Edge = v == "1";
+            break;
+          case "Direction":
+            ParmsData.Direction = v == "1";
+            break;
+          case "Endless":
+            ParmsData.Endless = v == "1";
+            break;
+          case "FireMode":
+            ParmsData.FireMode = Int(v);
+            break;
+          case "Position":
+            ParmsData.Position = Int(v);
+            break;
+          case "Velocity":
+            ParmsData.Velocity = Int(v);
+            break;
         }
       });
     }
@@ -305,7 +474,9 @@ namespace Devices
       return ReceiveMsg();
     }
 
-    /// <summary>Sends a file as "FIL:name;length#" and its bytes; 0 when the device stored it.</summary>
+    /// <summary>
+    /// Sends a file as "FIL:name;length#" and its bytes; 0 when the device stored it.
+    /// </summary>
     public int SendFile(string path)
     {
       byte[] data = File.ReadAllBytes(path);
