@@ -1,108 +1,269 @@
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace Communicator
 {
 	public partial class ParmsEdit
 	{
 		private void InitializeComponent()
 		{
-			this.label1 = new Label();
-			this.Startmm = new NumericUpDown();
-			this.label2 = new Label();
-			this.label3 = new Label();
-			this.Encoder = new TextBox();
-			this.label4 = new Label();
-			this.Velocity = new NumericUpDown();
-			this.label5 = new Label();
-			this.label6 = new Label();
-			this.SensorEdgeGroup = new GroupBox();
-			this.EdgePos = new RadioButton();
-			this.EdgeNeg = new RadioButton();
-			this.DirectionGroup = new GroupBox();
-			this.DirLeft = new RadioButton();
-			this.DirRight = new RadioButton();
-			this.EndlessGroup = new GroupBox();
-			this.EndlessOn = new RadioButton();
-			this.EndlessOff = new RadioButton();
-			this.PrintModeGroup = new GroupBox();
-			this.PrintVel = new RadioButton();
-			this.PrintPos = new RadioButton();
-			this.ParmsOK = new Button();
-			this.ParmsCancel = new Button();
+			this.label1 = new System.Windows.Forms.Label();
+			this.Startmm = new System.Windows.Forms.NumericUpDown();
+			this.label2 = new System.Windows.Forms.Label();
+			this.label3 = new System.Windows.Forms.Label();
+			this.Encoder = new System.Windows.Forms.TextBox();
+			this.label4 = new System.Windows.Forms.Label();
+			this.Velocity = new System.Windows.Forms.NumericUpDown();
+			this.label5 = new System.Windows.Forms.Label();
+			this.label6 = new System.Windows.Forms.Label();
+			this.SensorEdgeGroup = new System.Windows.Forms.GroupBox();
+			this.EdgePos = new System.Windows.Forms.RadioButton();
+			this.EdgeNeg = new System.Windows.Forms.RadioButton();
+			this.DirectionGroup = new System.Windows.Forms.GroupBox();
+			this.DirLeft = new System.Windows.Forms.RadioButton();
+			this.DirRight = new System.Windows.Forms.RadioButton();
+			this.EndlessGroup = new System.Windows.Forms.GroupBox();
+			this.EndlessOn = new System.Windows.Forms.RadioButton();
+			this.EndlessOff = new System.Windows.Forms.RadioButton();
+			this.PrintModeGroup = new System.Windows.Forms.GroupBox();
+			this.PrintVel = new System.Windows.Forms.RadioButton();
+			this.PrintPos = new System.Windows.Forms.RadioButton();
+			this.ParmsOK = new System.Windows.Forms.Button();
+			this.ParmsCancel = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)this.Startmm).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.Velocity).BeginInit();
+			this.SensorEdgeGroup.SuspendLayout();
+			this.DirectionGroup.SuspendLayout();
+			this.EndlessGroup.SuspendLayout();
+			this.PrintModeGroup.SuspendLayout();
 			this.SuspendLayout();
-
+			// 
+			// label1
+			// 
+			this.label1.Location = new System.Drawing.Point(8, 12);
+			this.label1.Name = "label1";
+			this.label1.Size = new System.Drawing.Size(80, 20);
+			this.label1.TabIndex = 0;
 			this.label1.Text = "Start delay:";
-			this.label1.SetBounds(8, 12, 80, 20);
+			// 
+			// Startmm
+			// 
 			this.Startmm.DecimalPlaces = 2;
-			this.Startmm.Maximum = 100000;
-			this.Startmm.SetBounds(90, 10, 80, 20);
+			this.Startmm.Location = new System.Drawing.Point(90, 10);
+			this.Startmm.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+			this.Startmm.Name = "Startmm";
+			this.Startmm.Size = new System.Drawing.Size(80, 20);
+			this.Startmm.TabIndex = 1;
+			// 
+			// label2
+			// 
+			this.label2.Location = new System.Drawing.Point(174, 12);
+			this.label2.Name = "label2";
+			this.label2.Size = new System.Drawing.Size(40, 20);
+			this.label2.TabIndex = 2;
 			this.label2.Text = "mm";
-			this.label2.SetBounds(174, 12, 40, 20);
+			// 
+			// label3
+			// 
+			this.label3.Location = new System.Drawing.Point(8, 40);
+			this.label3.Name = "label3";
+			this.label3.Size = new System.Drawing.Size(80, 20);
+			this.label3.TabIndex = 3;
 			this.label3.Text = "Encoder:";
-			this.label3.SetBounds(8, 40, 80, 20);
-			this.Encoder.SetBounds(90, 38, 80, 20);
+			// 
+			// Encoder
+			// 
+			this.Encoder.Location = new System.Drawing.Point(90, 38);
+			this.Encoder.Name = "Encoder";
+			this.Encoder.Size = new System.Drawing.Size(80, 20);
+			this.Encoder.TabIndex = 4;
+			// 
+			// label4
+			// 
+			this.label4.Location = new System.Drawing.Point(174, 40);
+			this.label4.Name = "label4";
+			this.label4.Size = new System.Drawing.Size(70, 20);
+			this.label4.TabIndex = 5;
 			this.label4.Text = "mm/pulse";
-			this.label4.SetBounds(174, 40, 70, 20);
+			// 
+			// Velocity
+			// 
+			this.Velocity.Location = new System.Drawing.Point(90, 66);
+			this.Velocity.Maximum = new decimal(new int[] { 1000000, 0, 0, 0 });
+			this.Velocity.Name = "Velocity";
+			this.Velocity.Size = new System.Drawing.Size(80, 20);
+			this.Velocity.TabIndex = 7;
+			// 
+			// label5
+			// 
+			this.label5.Location = new System.Drawing.Point(8, 68);
+			this.label5.Name = "label5";
+			this.label5.Size = new System.Drawing.Size(80, 20);
+			this.label5.TabIndex = 6;
 			this.label5.Text = "Velocity:";
-			this.label5.SetBounds(8, 68, 80, 20);
-			this.Velocity.Maximum = 1000000;
-			this.Velocity.SetBounds(90, 66, 80, 20);
+			// 
+			// label6
+			// 
+			this.label6.Location = new System.Drawing.Point(174, 68);
+			this.label6.Name = "label6";
+			this.label6.Size = new System.Drawing.Size(40, 20);
+			this.label6.TabIndex = 8;
 			this.label6.Text = "mm/s";
-			this.label6.SetBounds(174, 68, 40, 20);
-
+			// 
+			// SensorEdgeGroup
+			// 
+			this.SensorEdgeGroup.Controls.Add(this.EdgePos);
+			this.SensorEdgeGroup.Controls.Add(this.EdgeNeg);
+			this.SensorEdgeGroup.Location = new System.Drawing.Point(8, 96);
+			this.SensorEdgeGroup.Name = "SensorEdgeGroup";
+			this.SensorEdgeGroup.Size = new System.Drawing.Size(120, 70);
+			this.SensorEdgeGroup.TabIndex = 9;
 			this.SensorEdgeGroup.Text = "Sensor edge";
-			this.SensorEdgeGroup.SetBounds(8, 96, 120, 70);
+			// 
+			// EdgePos
+			// 
+			this.EdgePos.Location = new System.Drawing.Point(8, 18);
+			this.EdgePos.Name = "EdgePos";
+			this.EdgePos.Size = new System.Drawing.Size(100, 22);
+			this.EdgePos.TabIndex = 0;
 			this.EdgePos.Text = "Positive";
-			this.EdgePos.SetBounds(8, 18, 100, 22);
+			// 
+			// EdgeNeg
+			// 
+			this.EdgeNeg.Location = new System.Drawing.Point(8, 42);
+			this.EdgeNeg.Name = "EdgeNeg";
+			this.EdgeNeg.Size = new System.Drawing.Size(100, 22);
+			this.EdgeNeg.TabIndex = 1;
 			this.EdgeNeg.Text = "Negative";
-			this.EdgeNeg.SetBounds(8, 42, 100, 22);
-			this.SensorEdgeGroup.Controls.AddRange(new Control[] { this.EdgePos, this.EdgeNeg });
+			// 
+			// DirectionGroup
+			// 
+			this.DirectionGroup.Controls.Add(this.DirLeft);
+			this.DirectionGroup.Controls.Add(this.DirRight);
+			this.DirectionGroup.Location = new System.Drawing.Point(136, 96);
+			this.DirectionGroup.Name = "DirectionGroup";
+			this.DirectionGroup.Size = new System.Drawing.Size(120, 70);
+			this.DirectionGroup.TabIndex = 10;
 			this.DirectionGroup.Text = "Direction";
-			this.DirectionGroup.SetBounds(136, 96, 120, 70);
+			// 
+			// DirLeft
+			// 
+			this.DirLeft.Location = new System.Drawing.Point(8, 18);
+			this.DirLeft.Name = "DirLeft";
+			this.DirLeft.Size = new System.Drawing.Size(100, 22);
+			this.DirLeft.TabIndex = 0;
 			this.DirLeft.Text = "Left";
-			this.DirLeft.SetBounds(8, 18, 100, 22);
+			// 
+			// DirRight
+			// 
+			this.DirRight.Location = new System.Drawing.Point(8, 42);
+			this.DirRight.Name = "DirRight";
+			this.DirRight.Size = new System.Drawing.Size(100, 22);
+			this.DirRight.TabIndex = 1;
 			this.DirRight.Text = "Right";
-			this.DirRight.SetBounds(8, 42, 100, 22);
-			this.DirectionGroup.Controls.AddRange(new Control[] { this.DirLeft, this.DirRight });
+			// 
+			// EndlessGroup
+			// 
+			this.EndlessGroup.Controls.Add(this.EndlessOn);
+			this.EndlessGroup.Controls.Add(this.EndlessOff);
+			this.EndlessGroup.Location = new System.Drawing.Point(8, 172);
+			this.EndlessGroup.Name = "EndlessGroup";
+			this.EndlessGroup.Size = new System.Drawing.Size(120, 70);
+			this.EndlessGroup.TabIndex = 11;
 			this.EndlessGroup.Text = "Endless";
-			this.EndlessGroup.SetBounds(8, 172, 120, 70);
+			// 
+			// EndlessOn
+			// 
+			this.EndlessOn.Location = new System.Drawing.Point(8, 18);
+			this.EndlessOn.Name = "EndlessOn";
+			this.EndlessOn.Size = new System.Drawing.Size(100, 22);
+			this.EndlessOn.TabIndex = 0;
 			this.EndlessOn.Text = "On";
-			this.EndlessOn.SetBounds(8, 18, 100, 22);
+			// 
+			// EndlessOff
+			// 
+			this.EndlessOff.Location = new System.Drawing.Point(8, 42);
+			this.EndlessOff.Name = "EndlessOff";
+			this.EndlessOff.Size = new System.Drawing.Size(100, 22);
+			this.EndlessOff.TabIndex = 1;
 			this.EndlessOff.Text = "Off";
-			this.EndlessOff.SetBounds(8, 42, 100, 22);
-			this.EndlessGroup.Controls.AddRange(new Control[] { this.EndlessOn, this.EndlessOff });
+			// 
+			// PrintModeGroup
+			// 
+			this.PrintModeGroup.Controls.Add(this.PrintVel);
+			this.PrintModeGroup.Controls.Add(this.PrintPos);
+			this.PrintModeGroup.Location = new System.Drawing.Point(136, 172);
+			this.PrintModeGroup.Name = "PrintModeGroup";
+			this.PrintModeGroup.Size = new System.Drawing.Size(120, 70);
+			this.PrintModeGroup.TabIndex = 12;
 			this.PrintModeGroup.Text = "Print mode";
-			this.PrintModeGroup.SetBounds(136, 172, 120, 70);
+			// 
+			// PrintVel
+			// 
+			this.PrintVel.Location = new System.Drawing.Point(8, 18);
+			this.PrintVel.Name = "PrintVel";
+			this.PrintVel.Size = new System.Drawing.Size(100, 22);
+			this.PrintVel.TabIndex = 0;
 			this.PrintVel.Text = "Velocity";
-			this.PrintVel.SetBounds(8, 18, 100, 22);
+			// 
+			// PrintPos
+			// 
+			this.PrintPos.Location = new System.Drawing.Point(8, 42);
+			this.PrintPos.Name = "PrintPos";
+			this.PrintPos.Size = new System.Drawing.Size(100, 22);
+			this.PrintPos.TabIndex = 1;
 			this.PrintPos.Text = "Position";
-			this.PrintPos.SetBounds(8, 42, 100, 22);
-			this.PrintModeGroup.Controls.AddRange(new Control[] { this.PrintVel, this.PrintPos });
-
-			this.ParmsCancel.DialogResult = DialogResult.Cancel;
-			this.ParmsCancel.Text = "Cancel";
-			this.ParmsCancel.SetBounds(8, 252, 75, 24);
-			this.ParmsOK.DialogResult = DialogResult.OK;
+			// 
+			// ParmsOK
+			// 
+			this.ParmsOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.ParmsOK.Location = new System.Drawing.Point(180, 252);
+			this.ParmsOK.Name = "ParmsOK";
+			this.ParmsOK.Size = new System.Drawing.Size(75, 24);
+			this.ParmsOK.TabIndex = 14;
 			this.ParmsOK.Text = "OK";
-			this.ParmsOK.SetBounds(180, 252, 75, 24);
 			this.ParmsOK.Click += new System.EventHandler(this.ParmsOK_Click);
-
+			// 
+			// ParmsCancel
+			// 
+			this.ParmsCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.ParmsCancel.Location = new System.Drawing.Point(8, 252);
+			this.ParmsCancel.Name = "ParmsCancel";
+			this.ParmsCancel.Size = new System.Drawing.Size(75, 24);
+			this.ParmsCancel.TabIndex = 13;
+			this.ParmsCancel.Text = "Cancel";
+			// 
+			// ParmsEdit
+			// 
 			this.AcceptButton = this.ParmsOK;
 			this.CancelButton = this.ParmsCancel;
-			this.ClientSize = new Size(264, 284);
-			this.Controls.AddRange(new Control[] { this.label1, this.Startmm, this.label2, this.label3, this.Encoder, this.label4, this.label5, this.Velocity, this.label6,
-				this.SensorEdgeGroup, this.DirectionGroup, this.EndlessGroup, this.PrintModeGroup, this.ParmsCancel, this.ParmsOK });
-			this.FormBorderStyle = FormBorderStyle.FixedSingle;
+			this.ClientSize = new System.Drawing.Size(264, 284);
+			this.Controls.Add(this.label1);
+			this.Controls.Add(this.Startmm);
+			this.Controls.Add(this.label2);
+			this.Controls.Add(this.label3);
+			this.Controls.Add(this.Encoder);
+			this.Controls.Add(this.label4);
+			this.Controls.Add(this.label5);
+			this.Controls.Add(this.Velocity);
+			this.Controls.Add(this.label6);
+			this.Controls.Add(this.SensorEdgeGroup);
+			this.Controls.Add(this.DirectionGroup);
+			this.Controls.Add(this.EndlessGroup);
+			this.Controls.Add(this.PrintModeGroup);
+			this.Controls.Add(this.ParmsCancel);
+			this.Controls.Add(this.ParmsOK);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
+			this.Name = "ParmsEdit";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "System parameters";
 			((System.ComponentModel.ISupportInitialize)this.Startmm).EndInit();
 			((System.ComponentModel.ISupportInitialize)this.Velocity).EndInit();
+			this.SensorEdgeGroup.ResumeLayout(false);
+			this.DirectionGroup.ResumeLayout(false);
+			this.EndlessGroup.ResumeLayout(false);
+			this.PrintModeGroup.ResumeLayout(false);
 			this.ResumeLayout(false);
+
 		}
 	}
 }

@@ -1,72 +1,161 @@
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace ObjectEdit
 {
 	public partial class TimeEdit
 	{
 		private void InitializeComponent()
 		{
-			this.TimeActive = new CheckBox();
-			this.label1 = new Label();
-			this.CUTimeHours = new Label();
-			this.label2 = new Label();
-			this.CUTimeMins = new Label();
-			this.label3 = new Label();
-			this.TimeHours = new NumericUpDown();
-			this.label4 = new Label();
-			this.TimeMins = new NumericUpDown();
-			this.label5 = new Label();
-			this.TimeFormat = new TextBox();
-			this.TimeOK = new Button();
-			this.TimeCancel = new Button();
+			this.TimeActive = new System.Windows.Forms.CheckBox();
+			this.label1 = new System.Windows.Forms.Label();
+			this.CUTimeHours = new System.Windows.Forms.Label();
+			this.label2 = new System.Windows.Forms.Label();
+			this.CUTimeMins = new System.Windows.Forms.Label();
+			this.label3 = new System.Windows.Forms.Label();
+			this.TimeHours = new System.Windows.Forms.NumericUpDown();
+			this.label4 = new System.Windows.Forms.Label();
+			this.TimeMins = new System.Windows.Forms.NumericUpDown();
+			this.label5 = new System.Windows.Forms.Label();
+			this.TimeFormat = new System.Windows.Forms.TextBox();
+			this.TimeOK = new System.Windows.Forms.Button();
+			this.TimeCancel = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)this.TimeHours).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.TimeMins).BeginInit();
 			this.SuspendLayout();
-
+			// 
+			// TimeActive
+			// 
+			this.TimeActive.Location = new System.Drawing.Point(8, 8);
+			this.TimeActive.Name = "TimeActive";
+			this.TimeActive.Size = new System.Drawing.Size(120, 24);
+			this.TimeActive.TabIndex = 0;
 			this.TimeActive.Text = "Object active";
-			this.TimeActive.SetBounds(8, 8, 120, 24);
+			// 
+			// label1
+			// 
+			this.label1.Location = new System.Drawing.Point(8, 40);
+			this.label1.Name = "label1";
+			this.label1.Size = new System.Drawing.Size(70, 20);
+			this.label1.TabIndex = 1;
 			this.label1.Text = "CU time:";
-			this.label1.SetBounds(8, 40, 70, 20);
-			this.CUTimeHours.SetBounds(80, 40, 30, 20);
+			// 
+			// CUTimeHours
+			// 
+			this.CUTimeHours.Location = new System.Drawing.Point(80, 40);
+			this.CUTimeHours.Name = "CUTimeHours";
+			this.CUTimeHours.Size = new System.Drawing.Size(30, 20);
+			this.CUTimeHours.TabIndex = 2;
+			// 
+			// label2
+			// 
+			this.label2.Location = new System.Drawing.Point(110, 40);
+			this.label2.Name = "label2";
+			this.label2.Size = new System.Drawing.Size(10, 20);
+			this.label2.TabIndex = 3;
 			this.label2.Text = ":";
-			this.label2.SetBounds(110, 40, 10, 20);
-			this.CUTimeMins.SetBounds(120, 40, 30, 20);
+			// 
+			// CUTimeMins
+			// 
+			this.CUTimeMins.Location = new System.Drawing.Point(120, 40);
+			this.CUTimeMins.Name = "CUTimeMins";
+			this.CUTimeMins.Size = new System.Drawing.Size(30, 20);
+			this.CUTimeMins.TabIndex = 4;
+			// 
+			// label3
+			// 
+			this.label3.Location = new System.Drawing.Point(8, 68);
+			this.label3.Name = "label3";
+			this.label3.Size = new System.Drawing.Size(70, 20);
+			this.label3.TabIndex = 5;
 			this.label3.Text = "Object time:";
-			this.label3.SetBounds(8, 68, 70, 20);
-			this.TimeHours.Minimum = -100000;
-			this.TimeHours.Maximum = 100000;
-			this.TimeHours.SetBounds(80, 66, 56, 20);
+			// 
+			// TimeHours
+			// 
+			this.TimeHours.Location = new System.Drawing.Point(80, 66);
+			this.TimeHours.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+			this.TimeHours.Minimum = new decimal(new int[] { 100000, 0, 0, -2147483648 });
+			this.TimeHours.Name = "TimeHours";
+			this.TimeHours.Size = new System.Drawing.Size(56, 20);
+			this.TimeHours.TabIndex = 6;
+			// 
+			// label4
+			// 
+			this.label4.Location = new System.Drawing.Point(138, 68);
+			this.label4.Name = "label4";
+			this.label4.Size = new System.Drawing.Size(10, 20);
+			this.label4.TabIndex = 7;
 			this.label4.Text = ":";
-			this.label4.SetBounds(138, 68, 10, 20);
-			this.TimeMins.Minimum = -59;
-			this.TimeMins.Maximum = 59;
-			this.TimeMins.SetBounds(150, 66, 50, 20);
+			// 
+			// TimeMins
+			// 
+			this.TimeMins.Location = new System.Drawing.Point(150, 66);
+			this.TimeMins.Maximum = new decimal(new int[] { 59, 0, 0, 0 });
+			this.TimeMins.Minimum = new decimal(new int[] { 59, 0, 0, -2147483648 });
+			this.TimeMins.Name = "TimeMins";
+			this.TimeMins.Size = new System.Drawing.Size(50, 20);
+			this.TimeMins.TabIndex = 8;
+			// 
+			// label5
+			// 
+			this.label5.Location = new System.Drawing.Point(8, 96);
+			this.label5.Name = "label5";
+			this.label5.Size = new System.Drawing.Size(70, 20);
+			this.label5.TabIndex = 9;
 			this.label5.Text = "Format:";
-			this.label5.SetBounds(8, 96, 70, 20);
-			this.TimeFormat.SetBounds(80, 94, 120, 20);
-			this.TimeCancel.DialogResult = DialogResult.Cancel;
-			this.TimeCancel.Text = "Cancel";
-			this.TimeCancel.SetBounds(8, 128, 64, 24);
-			this.TimeOK.DialogResult = DialogResult.OK;
+			// 
+			// TimeFormat
+			// 
+			this.TimeFormat.Location = new System.Drawing.Point(80, 94);
+			this.TimeFormat.Name = "TimeFormat";
+			this.TimeFormat.Size = new System.Drawing.Size(120, 20);
+			this.TimeFormat.TabIndex = 10;
+			// 
+			// TimeOK
+			// 
+			this.TimeOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.TimeOK.Location = new System.Drawing.Point(136, 128);
+			this.TimeOK.Name = "TimeOK";
+			this.TimeOK.Size = new System.Drawing.Size(64, 24);
+			this.TimeOK.TabIndex = 12;
 			this.TimeOK.Text = "OK";
-			this.TimeOK.SetBounds(136, 128, 64, 24);
 			this.TimeOK.Click += new System.EventHandler(this.TimeOK_Click);
-
+			// 
+			// TimeCancel
+			// 
+			this.TimeCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.TimeCancel.Location = new System.Drawing.Point(8, 128);
+			this.TimeCancel.Name = "TimeCancel";
+			this.TimeCancel.Size = new System.Drawing.Size(64, 24);
+			this.TimeCancel.TabIndex = 11;
+			this.TimeCancel.Text = "Cancel";
+			// 
+			// TimeEdit
+			// 
 			this.AcceptButton = this.TimeOK;
 			this.CancelButton = this.TimeCancel;
-			this.ClientSize = new Size(210, 160);
-			this.Controls.AddRange(new Control[] { this.TimeActive, this.label1, this.CUTimeHours, this.label2, this.CUTimeMins, this.label3, this.TimeHours,
-				this.label4, this.TimeMins, this.label5, this.TimeFormat, this.TimeCancel, this.TimeOK });
-			this.FormBorderStyle = FormBorderStyle.FixedSingle;
+			this.ClientSize = new System.Drawing.Size(210, 160);
+			this.Controls.Add(this.TimeActive);
+			this.Controls.Add(this.label1);
+			this.Controls.Add(this.CUTimeHours);
+			this.Controls.Add(this.label2);
+			this.Controls.Add(this.CUTimeMins);
+			this.Controls.Add(this.label3);
+			this.Controls.Add(this.TimeHours);
+			this.Controls.Add(this.label4);
+			this.Controls.Add(this.TimeMins);
+			this.Controls.Add(this.label5);
+			this.Controls.Add(this.TimeFormat);
+			this.Controls.Add(this.TimeCancel);
+			this.Controls.Add(this.TimeOK);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
+			this.Name = "TimeEdit";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "TimeEdit";
 			this.Load += new System.EventHandler(this.TimeEdit_Load);
 			((System.ComponentModel.ISupportInitialize)this.TimeHours).EndInit();
 			((System.ComponentModel.ISupportInitialize)this.TimeMins).EndInit();
 			this.ResumeLayout(false);
+
 		}
 	}
 
@@ -74,62 +163,154 @@ namespace ObjectEdit
 	{
 		private void InitializeComponent()
 		{
-			this.DateActive = new CheckBox();
-			this.label1 = new Label();
-			this.CUDateDay = new Label();
-			this.label2 = new Label();
-			this.CUDateMonth = new Label();
-			this.label3 = new Label();
-			this.CUDateYear = new Label();
-			this.label5 = new Label();
-			this.DateDayOffset = new NumericUpDown();
-			this.label6 = new Label();
-			this.DateFormat = new TextBox();
-			this.TimeOK = new Button();
-			this.TimeCancel = new Button();
+			this.DateActive = new System.Windows.Forms.CheckBox();
+			this.label1 = new System.Windows.Forms.Label();
+			this.CUDateDay = new System.Windows.Forms.Label();
+			this.label2 = new System.Windows.Forms.Label();
+			this.CUDateMonth = new System.Windows.Forms.Label();
+			this.label3 = new System.Windows.Forms.Label();
+			this.CUDateYear = new System.Windows.Forms.Label();
+			this.label5 = new System.Windows.Forms.Label();
+			this.DateDayOffset = new System.Windows.Forms.NumericUpDown();
+			this.label6 = new System.Windows.Forms.Label();
+			this.DateFormat = new System.Windows.Forms.TextBox();
+			this.TimeOK = new System.Windows.Forms.Button();
+			this.TimeCancel = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)this.DateDayOffset).BeginInit();
 			this.SuspendLayout();
-
+			// 
+			// DateActive
+			// 
+			this.DateActive.Location = new System.Drawing.Point(8, 8);
+			this.DateActive.Name = "DateActive";
+			this.DateActive.Size = new System.Drawing.Size(120, 24);
+			this.DateActive.TabIndex = 0;
 			this.DateActive.Text = "Object active";
-			this.DateActive.SetBounds(8, 8, 120, 24);
+			// 
+			// label1
+			// 
+			this.label1.Location = new System.Drawing.Point(8, 40);
+			this.label1.Name = "label1";
+			this.label1.Size = new System.Drawing.Size(70, 20);
+			this.label1.TabIndex = 1;
 			this.label1.Text = "CU date:";
-			this.label1.SetBounds(8, 40, 70, 20);
-			this.CUDateDay.SetBounds(80, 40, 24, 20);
+			// 
+			// CUDateDay
+			// 
+			this.CUDateDay.Location = new System.Drawing.Point(80, 40);
+			this.CUDateDay.Name = "CUDateDay";
+			this.CUDateDay.Size = new System.Drawing.Size(24, 20);
+			this.CUDateDay.TabIndex = 2;
+			// 
+			// label2
+			// 
+			this.label2.Location = new System.Drawing.Point(104, 40);
+			this.label2.Name = "label2";
+			this.label2.Size = new System.Drawing.Size(10, 20);
+			this.label2.TabIndex = 3;
 			this.label2.Text = "/";
-			this.label2.SetBounds(104, 40, 10, 20);
-			this.CUDateMonth.SetBounds(114, 40, 24, 20);
+			// 
+			// CUDateMonth
+			// 
+			this.CUDateMonth.Location = new System.Drawing.Point(114, 40);
+			this.CUDateMonth.Name = "CUDateMonth";
+			this.CUDateMonth.Size = new System.Drawing.Size(24, 20);
+			this.CUDateMonth.TabIndex = 4;
+			// 
+			// label3
+			// 
+			this.label3.Location = new System.Drawing.Point(138, 40);
+			this.label3.Name = "label3";
+			this.label3.Size = new System.Drawing.Size(10, 20);
+			this.label3.TabIndex = 5;
 			this.label3.Text = "/";
-			this.label3.SetBounds(138, 40, 10, 20);
-			this.CUDateYear.SetBounds(148, 40, 40, 20);
+			// 
+			// CUDateYear
+			// 
+			this.CUDateYear.Location = new System.Drawing.Point(148, 40);
+			this.CUDateYear.Name = "CUDateYear";
+			this.CUDateYear.Size = new System.Drawing.Size(40, 20);
+			this.CUDateYear.TabIndex = 6;
+			// 
+			// label5
+			// 
+			this.label5.Location = new System.Drawing.Point(8, 68);
+			this.label5.Name = "label5";
+			this.label5.Size = new System.Drawing.Size(70, 20);
+			this.label5.TabIndex = 7;
 			this.label5.Text = "Day offset:";
-			this.label5.SetBounds(8, 68, 70, 20);
-			this.DateDayOffset.Minimum = -100000;
-			this.DateDayOffset.Maximum = 100000;
-			this.DateDayOffset.SetBounds(80, 66, 70, 20);
+			// 
+			// DateDayOffset
+			// 
+			this.DateDayOffset.Location = new System.Drawing.Point(80, 66);
+			this.DateDayOffset.Maximum = new decimal(new int[] { 100000, 0, 0, 0 });
+			this.DateDayOffset.Minimum = new decimal(new int[] { 100000, 0, 0, -2147483648 });
+			this.DateDayOffset.Name = "DateDayOffset";
+			this.DateDayOffset.Size = new System.Drawing.Size(70, 20);
+			this.DateDayOffset.TabIndex = 8;
+			// 
+			// label6
+			// 
+			this.label6.Location = new System.Drawing.Point(8, 96);
+			this.label6.Name = "label6";
+			this.label6.Size = new System.Drawing.Size(70, 20);
+			this.label6.TabIndex = 9;
 			this.label6.Text = "Format:";
-			this.label6.SetBounds(8, 96, 70, 20);
-			this.DateFormat.SetBounds(80, 94, 120, 20);
-			this.TimeCancel.DialogResult = DialogResult.Cancel;
-			this.TimeCancel.Text = "Cancel";
-			this.TimeCancel.SetBounds(8, 128, 64, 24);
-			this.TimeOK.DialogResult = DialogResult.OK;
+			// 
+			// DateFormat
+			// 
+			this.DateFormat.Location = new System.Drawing.Point(80, 94);
+			this.DateFormat.Name = "DateFormat";
+			this.DateFormat.Size = new System.Drawing.Size(120, 20);
+			this.DateFormat.TabIndex = 10;
+			// 
+			// TimeOK
+			// 
+			this.TimeOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.TimeOK.Location = new System.Drawing.Point(136, 128);
+			this.TimeOK.Name = "TimeOK";
+			this.TimeOK.Size = new System.Drawing.Size(64, 24);
+			this.TimeOK.TabIndex = 12;
 			this.TimeOK.Text = "OK";
-			this.TimeOK.SetBounds(136, 128, 64, 24);
 			this.TimeOK.Click += new System.EventHandler(this.TimeOK_Click);
-
+			// 
+			// TimeCancel
+			// 
+			this.TimeCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.TimeCancel.Location = new System.Drawing.Point(8, 128);
+			this.TimeCancel.Name = "TimeCancel";
+			this.TimeCancel.Size = new System.Drawing.Size(64, 24);
+			this.TimeCancel.TabIndex = 11;
+			this.TimeCancel.Text = "Cancel";
+			// 
+			// DateEdit
+			// 
 			this.AcceptButton = this.TimeOK;
 			this.CancelButton = this.TimeCancel;
-			this.ClientSize = new Size(210, 160);
-			this.Controls.AddRange(new Control[] { this.DateActive, this.label1, this.CUDateDay, this.label2, this.CUDateMonth, this.label3, this.CUDateYear,
-				this.label5, this.DateDayOffset, this.label6, this.DateFormat, this.TimeCancel, this.TimeOK });
-			this.FormBorderStyle = FormBorderStyle.FixedSingle;
+			this.ClientSize = new System.Drawing.Size(210, 160);
+			this.Controls.Add(this.DateActive);
+			this.Controls.Add(this.label1);
+			this.Controls.Add(this.CUDateDay);
+			this.Controls.Add(this.label2);
+			this.Controls.Add(this.CUDateMonth);
+			this.Controls.Add(this.label3);
+			this.Controls.Add(this.CUDateYear);
+			this.Controls.Add(this.label5);
+			this.Controls.Add(this.DateDayOffset);
+			this.Controls.Add(this.label6);
+			this.Controls.Add(this.DateFormat);
+			this.Controls.Add(this.TimeCancel);
+			this.Controls.Add(this.TimeOK);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.StartPosition = FormStartPosition.CenterParent;
+			this.Name = "DateEdit";
+			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "DateEdit";
 			this.Load += new System.EventHandler(this.DateEdit_Load);
 			((System.ComponentModel.ISupportInitialize)this.DateDayOffset).EndInit();
 			this.ResumeLayout(false);
+
 		}
 	}
 }
