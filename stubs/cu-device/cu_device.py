@@ -2,7 +2,7 @@
 """Stand-in for the CU device (print controller unit) the CU controller (Communicator1) drives.
 
 Answers discovery on UDP (REQ:search#), serves the same session over TCP (login with the
-password first) and over a serial line: a pty linked as <comdir>/<COM name>, which the
+password first) and over a serial line: a pty linked as <comdir>/COM1, which the
 kernel32 stand-in (stubs/win32) opens for CreateFileA("COMn"). Messages are text ended by '#',
 fields split by ';', every reply closed by "RES:<n>#" (10 login accepted, 11 refused, 0 done).
 Keeps print files, their objects and the system parameters in memory, so an edit reads back
@@ -11,13 +11,10 @@ changed; while printing (CMD:R) the print count grows once per --interval second
 import argparse, os, socket, threading, time, tty
 
 p = argparse.ArgumentParser()
-p.add_argument("--host", default="127.0.0.1")
 p.add_argument("--port", type=int, default=1500)
-p.add_argument("--udp-port", type=int, default=1500)
 p.add_argument("--password", default="cu")
 p.add_argument("--name", default="CU-Demo")
 p.add_argument("--comdir", default=os.environ.get("WIN32_COMDIR", "/tmp/win32-com"))
-p.add_argument("--com", default="COM1")
 p.add_argument("--interval", type=float, default=1.0)
 args = p.parse_args()
 
@@ -180,20 +177,19 @@ def serial_line(master):
 
 srv = socket.socket()
 srv.setsockopt(socket.SOL_SOCKET, socket.SO_REUSEADDR, 1)
-srv.bind((args.host, args.port))
+srv.bind(("127.0.0.1", args.port))
 srv.listen(4)
 udp = socket.socket(socket.AF_INET, socket.SOCK_DGRAM)
-udp.bind((args.host, args.udp_port))
+udp.bind(("127.0.0.1", args.port))
 master, slave = os.openpty()
 tty.setraw(slave)
 os.makedirs(args.comdir, exist_ok=True)
-link = os.path.join(args.comdir, args.com)
+link = os.path.join(args.comdir, "COM1")
 if os.path.lexists(link):
     os.remove(link)
 os.symlink(os.ttyname(slave), link)
 for t, a in ((printer, ()), (tcp_server, (srv,)), (udp_server, (udp,)), (serial_line, (master,))):
     threading.Thread(target=t, args=a, daemon=True).start()
-print("CU stand-in: TCP %s:%d, UDP %d, serial %s" % (args.host, args.port, args.udp_port,
-                                                       os.path.join(args.comdir, args.com)), flush=True)
+print("CU stand-in: TCP and UDP 127.0.0.1:%d, serial %s" % (args.port, link), flush=True)
 while True:
     time.sleep(3600)

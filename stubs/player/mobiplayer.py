@@ -3,7 +3,7 @@ mobiplayer.exe (mobiplayer.c). Listens on TCP 127.0.0.1:45000 and answers the la
 commands (JSON objects {"Cmd": ..., "Params": {...}} ended by CR LF) with
 {"State": ..., "Reason": ..., "Description": ...} lines, as the launcher's ElranexPlayerClient
 expects. Its own setting (env MOBIPLAYER_MODE, else the file mobiplayer.mode next to it)
-makes it fail in the ways the real player can; see /tmp/launcher-stubs.md and stubs/README."""
+makes it fail in the ways the real player can; see README.md, "Game launcher"."""
 import hashlib
 import json
 import os

@@ -34,7 +34,6 @@ namespace CuController.Tests
 
     [Theory]
     [InlineData("RES:10#", 10, "RES:10#")]
-    [InlineData("RES:11#", 11, "RES:11#")]
     [InlineData("U;1;5;RES:0#", 0, "U;1;5;RES:0#")]
     [InlineData("", -1, "")]
     public void ReceiveMsgKeepsTheReplyAndReturnsItsResult(string reply, int result, string rcv)

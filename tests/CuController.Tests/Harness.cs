@@ -17,22 +17,36 @@ namespace CuController.Tests
   public class CuTest : IDisposable
   {
     public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", ".."));
-    readonly Process device;
+    Process device;
     readonly string comDir = Path.Combine(Path.GetTempPath(), "cu-com-" + Guid.NewGuid().ToString("N"));
 
     public CuTest()
     {
       Environment.SetEnvironmentVariable("WIN32_COMDIR", comDir);
-      device = Process.Start(new ProcessStartInfo("python3", "\"" + Root + "/stubs/cu-device/cu_device.py\" --interval 0.3 --comdir \"" + comDir + "\"")
+      StartDevice("");
+      Devices.CU.connected = false;
+    }
+
+    // Starts the device stand-in with these options, in place of the one running.
+    protected void StartDevice(string options)
+    {
+      StopDevice();
+      device = Process.Start(new ProcessStartInfo("python3", "\"" + Root + "/stubs/cu-device/cu_device.py\" --interval 0.3 --comdir \"" + comDir + "\" " + options)
         { UseShellExecute = false, RedirectStandardOutput = true });
       device.StandardOutput.ReadLine();
-      Devices.CU.connected = false;
+    }
+
+    void StopDevice()
+    {
+      if (device == null)
+        return;
+      device.Kill();
+      device.WaitForExit();
     }
 
     public void Dispose()
     {
-      device.Kill();
-      device.WaitForExit();
+      StopDevice();
       Directory.Delete(comDir, true);
     }
 

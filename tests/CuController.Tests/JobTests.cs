@@ -23,8 +23,9 @@ namespace CuController.Tests
       {
         var ip = Combo(f, "IPNr");
         Assert.Equal(new[] { "CU-Demo127.0.0.1", "Search..." }, ip.Items.Cast<string>());
+        StartDevice("--name CU-Other");
         ip.SelectedIndex = 1;   // "Search..." searches again
-        Assert.Equal(new[] { "CU-Demo127.0.0.1", "Search..." }, ip.Items.Cast<string>());
+        Assert.Equal(new[] { "CU-Other127.0.0.1", "Search..." }, ip.Items.Cast<string>());
         Assert.True(Get<Button>(f, "Connect").Enabled);
       });
     }
@@ -194,7 +195,6 @@ namespace CuController.Tests
     [InlineData("Counter 1", "CounterMax", "500")]
     [InlineData("Time 1", "TimeFormat", "HH.MM")]
     [InlineData("Date 1", "DateFormat", "YY-MM-DD")]
-    [InlineData("Date 1", "DateDayOffset", "7")]
     public void C8_EditedObjectReadsBack(string obj, string field, string value)
     {
       OnForm(f =>

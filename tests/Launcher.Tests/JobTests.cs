@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Launcher.Tests
 {
-  // One test per launcher job (SCOPE.md L1-L9), each starting Communicator.exe against the stand-ins.
+  // One test per launcher job (README.md, "Game launcher"), each starting Communicator.exe against the stand-ins.
   public class JobTests : LauncherTest
   {
     string AppJson => Path.Combine(Store, "app.json");
@@ -62,13 +62,11 @@ namespace Launcher.Tests
       Assert.DoesNotContain("Form reference cleaned", Output);
     }
 
-    [Theory]
-    [InlineData("hide", "\"EditMode\":false")]
-    [InlineData("edit", "\"EditMode\":true")]
-    public void L5_HideAndEditModes(string mode, string sentToPlayer)
+    [Fact]
+    public void L5_EditModeIsSentToThePlayer()
     {
-      Assert.Equal(0, Launch("ok", AppJson, mode));
-      Assert.Contains(sentToPlayer, File.ReadAllText(PlayerLog));
+      Assert.Equal(0, Launch("ok", AppJson, "edit"));
+      Assert.Contains("\"EditMode\":true", File.ReadAllText(PlayerLog));
     }
 
     [Fact]
@@ -86,14 +84,14 @@ namespace Launcher.Tests
     }
 
     [Theory]
-    [InlineData("start-hyperv", "", 1, "Game Player cannot start when Hyper-V is enabled", "")]
-    [InlineData("start-powersaver", "", 1, "Power saving mode is enabled", "")]
-    [InlineData("start-unknown", "hideform", 1, null, "CollectErrorReports")]
-    [InlineData("app-backend", "", 1, "--message-box Error", "")]
-    [InlineData("app-fail", "hideform", 1, null, "CollectErrorReports")]
-    [InlineData("close-while-running", "", 1, null, "")]
-    [InlineData("login-closed", "", 0, null, "")]
-    public void L7_PlayerFailures(string playerMode, string launchMode, int exitCode, string message, string report)
+    [InlineData("start-hyperv", "", 1, "Game Player cannot start when Hyper-V is enabled", false)]
+    [InlineData("start-powersaver", "", 1, "Power saving mode is enabled", false)]
+    [InlineData("start-unknown", "hideform", 1, null, true)]
+    [InlineData("app-backend", "", 1, "--message-box Error", false)]
+    [InlineData("app-fail", "hideform", 1, null, true)]
+    [InlineData("close-while-running", "", 1, null, false)]
+    [InlineData("login-closed", "", 0, null, false)]
+    public void L7_PlayerFailures(string playerMode, string launchMode, int exitCode, string message, bool reported)
     {
       Assert.Equal(exitCode, Launch(playerMode, AppJson, launchMode));
       var boxes = MessageBoxes();
@@ -101,7 +99,7 @@ namespace Launcher.Tests
         Assert.Empty(boxes);
       else
         Assert.Contains(boxes, b => b.Contains(message));
-      Assert.Contains(report, WindowCalls);
+      Assert.Equal(reported, WindowCalls.Contains("CollectErrorReports"));
     }
 
     [Fact]

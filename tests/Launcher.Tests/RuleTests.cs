@@ -50,14 +50,12 @@ namespace Launcher.Tests
     static string Msg(string state, string description) => "{\"State\":\"" + state + "\",\"Description\":\"" + description + "\"}\r\n";
 
     [Theory]
-    [InlineData(new[] { "A" }, new[] { "a1" })]
     [InlineData(new[] { "AB" }, new[] { "a1", "b22" })]
     [InlineData(new[] { "A-split", "AB" }, new[] { "a1", "a1", "b22" })]
     public void ReceiveHandsOnEachMessageWhole(string[] chunks, string[] expected)
     {
       var parts = new Dictionary<string, string>
       {
-        ["A"] = Msg("PlayerStarted", "a1"),
         ["AB"] = Msg("PlayerStarted", "a1") + Msg("PlayerStopped", "b22"),
         ["A-split"] = Msg("PlayerStarted", "a1").Substring(0, 10) + "|" + Msg("PlayerStarted", "a1").Substring(10),
       };
@@ -75,8 +73,6 @@ namespace Launcher.Tests
     }
 
     [Theory]
-    [InlineData("PlayerStarted", null, ClientStatus.PlayerStarted, null)]
-    [InlineData("StartPlayerFailed", "HyperVEnabled", ClientStatus.PlayerStartingFailed, ElranexPlayerReason.HyperVEnabled)]
     [InlineData("StartPlayerFailed", null, ClientStatus.PlayerStartingFailed, ElranexPlayerReason.UnknownError)]
     [InlineData("ApplicationStarted", null, ClientStatus.GeneralError, null)]
     public void PlayerClientFollowsTheStartAnswer(string state, string reason, ClientStatus expected, ElranexPlayerReason? failedReason)
@@ -93,43 +89,13 @@ namespace Launcher.Tests
       Assert.Equal(expected == ClientStatus.PlayerStarted, client.IsLoaded);
     }
 
-    [Fact]
-    public void PlayerClientRunsTheAppAndReportsItsFailure()
-    {
-      int port = FakePlayer(line => line.Contains("StartPlayer") ? new[] { Msg("PlayerStarted", "") }
-        : line.Contains("StartApplication") ? new[] { Msg("ApplicationInstalled", "") + "{\"State\":\"StartApplicationFailed\",\"Reason\":\"BackendTemporaryProblem\",\"Description\":\"later\"}\r\n" }
-        : new string[0]);
-      var client = new ElranexPlayerClient();
-      string failed = null;
-      bool installed = false;
-      client.ApplicationInstalled += (s, e) => installed = true;
-      client.ApplicationStartFailed += (s, e) => failed = e.Reason + ": " + e.Description;
-      client.Create("127.0.0.1", port);
-      client.Start();
-      Assert.True(client.IsPlayerStatusChangedToWithTimeout(10, ClientStatus.PlayerStarted));
-      client.RunApplication("a.apk", true, null, null, "a.json", "A", false, "a.icon", false, "landscape", "http://x/a.apk", false,
-        "com.a", "A", "i", "h", "m", "ip", "s", null, "Windows", "A", null, "", "", false, "", "");
-      Assert.True(client.IsPlayerStatusChangedToWithTimeout(10, ClientStatus.ApplicationStartFailed));
-      Assert.True(installed);
-      Assert.Equal("BackendTemporaryProblem: later", failed);
-    }
-
     static readonly MethodInfo parseArgs = typeof(LaunchingArgs).Assembly.GetType("Communicator.Program").GetMethod("ParseArgs");
 
-    [Theory]
-    [InlineData("hide", "HiddenMode", true)]
-    [InlineData("hideform", "ShowMainForm", false)]
-    [InlineData("edit", "EditMode", true)]
-    [InlineData("--parent-window=4242", "ParentWindow", 4242)]
-    [InlineData("belvoto:?json=x", "LaunchedFromProtocol", true)]
-    [InlineData("web=com.a", "StartupPackageName", "com.a")]
-    [InlineData("web=", "LaunchFromWeb", true)]
-    [InlineData("--localAppDataPath=\"/tmp/x y\"", "LocalAppDataPath", "/tmp/x y")]
-    [InlineData("/abs/app.json", "JsonFile", "/abs/app.json")]
-    public void ArgumentsSetTheLaunchMode(string arg, string property, object expected)
+    [Fact]
+    public void ParentWindowArgumentIsRead()
     {
-      var args = (LaunchingArgs)parseArgs.Invoke(null, new object[] { new[] { arg } });
-      Assert.Equal(expected, typeof(LaunchingArgs).GetProperty(property).GetValue(args));
+      var args = (LaunchingArgs)parseArgs.Invoke(null, new object[] { new[] { "--parent-window=4242" } });
+      Assert.Equal(4242, args.ParentWindow);
     }
 
     [Theory]

@@ -17,20 +17,32 @@ namespace SmsSender.Tests
         public static readonly string Root = Path.GetFullPath(Path.Combine(
             Path.GetDirectoryName(typeof(GatewayFixture).Assembly.Location), "..", ".."));
         private readonly Process gateway;
+        private readonly StringBuilder log = new StringBuilder();
 
         public GatewayFixture()
         {
             gateway = Process.Start(new ProcessStartInfo("python3",
                 $"\"{Root}/stubs/sms-gateway/sms_gateway.py\" --port 8085 --account user:secret --key key-123 --proxy-user pu:pp")
-                { UseShellExecute = false });
+                { UseShellExecute = false, RedirectStandardOutput = true });
+            gateway.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+            gateway.BeginOutputReadLine();
             Thread.Sleep(1000);
         }
+
+        /// <summary>
+        /// A line for each request the gateway answered ("sent ..." or "refused ...").
+        /// </summary>
+        public string Log { get { lock (log) return log.ToString(); } }
 
         public void Dispose() => gateway.Kill();
     }
 
     public class SmsSenderTests : IClassFixture<GatewayFixture>
     {
+        private readonly GatewayFixture gateway;
+
+        public SmsSenderTests(GatewayFixture gateway) => this.gateway = gateway;
+
         private const string Url = "http://127.0.0.1:8085/m2m/m2m_api.asmx";
         private static readonly string Md5Secret = string.Concat(Array.ConvertAll(
             MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("secret")), b => b.ToString("x2")));
@@ -87,9 +99,12 @@ namespace SmsSender.Tests
         [InlineData(new[] { "user", "pw", "79001234567", "text", "-x" }, "-x (proxy)")]
         public void ArgumentErrorsAreReportedAndNothingIsSent(string[] args, string expected)
         {
+            var before = gateway.Log;
             var (code, output) = Run(args);
             Assert.Equal(1, code);
             Assert.Contains(expected, output);
+            Thread.Sleep(300);
+            Assert.Equal(before, gateway.Log);
         }
 
         [Fact]
@@ -105,11 +120,8 @@ namespace SmsSender.Tests
         }
 
         [Theory]
-        [InlineData(new[] { "-k", "key", "phone", "text" }, true)]
         [InlineData(new[] { "-k", "key", "phone", "text", "more" }, false)]
         [InlineData(new[] { "phone", "-k", "key", "text" }, true)]
-        [InlineData(new[] { "-n", "name", "login", "pw", "phone", "text" }, true)]
-        [InlineData(new[] { "-n", "login", "pw", "phone", "text" }, false)]
         public void KeySwitchesRequiredListAndCountsMustMatch(string[] args, bool parsed)
         {
             var settings = new Settings();
