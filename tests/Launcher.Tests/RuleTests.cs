@@ -73,12 +73,11 @@ namespace Launcher.Tests
     }
 
     [Theory]
-    [InlineData("StartPlayerFailed", null, ClientStatus.PlayerStartingFailed, ElranexPlayerReason.UnknownError)]
-    [InlineData("ApplicationStarted", null, ClientStatus.GeneralError, null)]
-    public void PlayerClientFollowsTheStartAnswer(string state, string reason, ClientStatus expected, ElranexPlayerReason? failedReason)
+    [InlineData("StartPlayerFailed", ClientStatus.PlayerStartingFailed, ElranexPlayerReason.UnknownError)]
+    [InlineData("ApplicationStarted", ClientStatus.GeneralError, null)]
+    public void PlayerClientFollowsTheStartAnswer(string state, ClientStatus expected, ElranexPlayerReason? failedReason)
     {
-      string answer = reason == null ? Msg(state, "d") : "{\"State\":\"" + state + "\",\"Reason\":\"" + reason + "\",\"Description\":\"d\"}\r\n";
-      int port = FakePlayer(line => new[] { answer });
+      int port = FakePlayer(line => new[] { Msg(state, "d") });
       var client = new ElranexPlayerClient();
       ElranexPlayerReason? raised = null;
       client.PlayerStartingFailed += (s, e) => raised = e.Reason;
@@ -86,7 +85,7 @@ namespace Launcher.Tests
       client.Start();
       Assert.True(client.IsPlayerStatusChangedToWithTimeout(10, expected));
       Assert.Equal(failedReason, raised);
-      Assert.Equal(expected == ClientStatus.PlayerStarted, client.IsLoaded);
+      Assert.False(client.IsLoaded);
     }
 
     static readonly MethodInfo parseArgs = typeof(LaunchingArgs).Assembly.GetType("Communicator.Program").GetMethod("ParseArgs");
