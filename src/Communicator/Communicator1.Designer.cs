@@ -106,7 +106,6 @@ namespace Communicator
 			// 
 			// IPNr
 			// 
-			this.IPNr.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.IPNr.Location = new System.Drawing.Point(156, 20);
 			this.IPNr.Name = "IPNr";
 			this.IPNr.Size = new System.Drawing.Size(150, 21);

@@ -36,12 +36,13 @@ namespace CuController.Tests
       device.StandardOutput.ReadLine();
     }
 
-    void StopDevice()
+    protected void StopDevice()
     {
       if (device == null)
         return;
       device.Kill();
       device.WaitForExit();
+      device = null;
     }
 
     public void Dispose()

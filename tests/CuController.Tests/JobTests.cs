@@ -27,6 +27,11 @@ namespace CuController.Tests
         ip.SelectedIndex = 1;   // "Search..." searches again
         Assert.Equal(new[] { "CU-Other127.0.0.1", "Search..." }, ip.Items.Cast<string>());
         Assert.True(Get<Button>(f, "Connect").Enabled);
+        StopDevice();
+        ip.SelectedIndex = 1;   // no CU answers now
+        Assert.Equal("No devices found", ip.Text);
+        Assert.Equal(new[] { "Search..." }, ip.Items.Cast<string>());
+        Assert.False(Get<Button>(f, "Connect").Enabled);
       });
     }
 
