@@ -107,7 +107,7 @@ namespace Communicator
 			// most 59 objects. A 60th object would index past the end.
 			ObjectType   = new int[60];		// Type of object in selected buffer
 			ObjectNr     = new int[60];		// Number of an specific object type in current buffer 
-			oldMinute    = 0;
+			oldMinute    = -1;		// Matches no minute, so the first status poll always shows the clock
 			oldprintCount= 0;
 			DemoRunning = false;
 
