@@ -30,9 +30,13 @@ namespace Common.StatisticsMessaging
             this.application = application;
             Hwid = hwid;
             InstallId = installId;
-            IpAddress = GetLocalIpAddress();
-            MacAddress = NetworkInterface.GetAllNetworkInterfaces()
+            var interfaces = NetworkInterface.GetAllNetworkInterfaces()
                 .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                .ToList();
+            IpAddress = interfaces
+                .SelectMany(n => n.GetIPProperties().UnicastAddresses)
+                .FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork)?.Address.ToString() ?? string.Empty;
+            MacAddress = interfaces
                 .Select(n => n.GetPhysicalAddress().ToString())
                 .FirstOrDefault(a => a.Length > 0) ?? string.Empty;
             queue = new HttpStatisticsMessagingQueue(statisticsUrl);
@@ -136,14 +140,6 @@ namespace Common.StatisticsMessaging
             message.ApkPackageName = apkPackageName ?? ApkPackageName;
             message.ExtensionId = ExtensionId;
             queue.Send(message);
-        }
-
-        private static string GetLocalIpAddress()
-        {
-            return NetworkInterface.GetAllNetworkInterfaces()
-                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                .SelectMany(n => n.GetIPProperties().UnicastAddresses)
-                .FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork)?.Address.ToString() ?? string.Empty;
         }
     }
 }
