@@ -77,8 +77,8 @@ namespace Launcher.Tests
       launch.Start();
       string window = "";
       WaitFor(() => (window = Run("xdotool", "search --onlyvisible --name \"^Demo Game$\"")).Length > 0, 60);
-      Run("xdotool", "key --window " + window.Split('\n')[0] + " Return");
-      Assert.True(launch.Join(60000));
+      // Clicks OK (its middle, 210,100); a click that comes before the button is up is lost, so it clicks until the launch ends.
+      WaitFor(() => { Run("xdotool", "mousemove --window " + window.Split('\n')[0] + " 210 100 click 1"); return launch.Join(1000); }, 60);
       Assert.Equal(1, exit);
       Assert.False(File.Exists(PlayerLog));
     }
