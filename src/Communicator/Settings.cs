@@ -88,9 +88,10 @@ namespace Communicator
                             errorMsg = string.Format(Resource.ParamInitError, "-k (key)");
                             return false;
                         }
-                        // Only positionals after -k use the shorter list; the counter is not
-                        // reset, so positionals before -k still count, and with two or more
-                        // already read the list can run past its end.
+                        // Positionals read before -k still count, and move to the shorter list's
+                        // fields in the same order; more than it holds fail in the count check.
+                        for (var j = 0; j < _requiredFieldsCounter && j < _requiredFieldsNumWhenKeyIsPresent; j++)
+                            SettingsCollection[_requiredFieldsOrderWhenKeyIsPresent[j]] = SettingsCollection[_requiredFieldsOrder[j]];
                         _requiredFieldsOrder = _requiredFieldsOrderWhenKeyIsPresent;
                         _requiredFieldsNum = _requiredFieldsNumWhenKeyIsPresent;
                         break;

@@ -128,6 +128,11 @@ namespace SmsSender.Tests
             var error = string.Empty;
             Assert.Equal(parsed, settings.ParseSettings(args, ref error));
             Assert.Equal(parsed, error.Length == 0);
+            if (parsed)
+            {
+                Assert.Equal("phone", settings.SettingsCollection["PhoneNumber"]);
+                Assert.Equal("text", settings.SettingsCollection["MessageText"]);
+            }
         }
 
         [Fact]
