@@ -116,7 +116,7 @@ namespace Communicator
 			FindCus();
 
 			// AllocHGlobal memory is not collected by the garbage collector, so these pointers
-			// stay valid for the life of the form.
+			// stay valid for the life of the form; Dispose frees them.
 			ticksPerSecond=(_LARGE_INTEGER*) Marshal.AllocHGlobal(8).ToPointer();
 			tick1=(_LARGE_INTEGER*) Marshal.AllocHGlobal(8).ToPointer();
 			tick2=(_LARGE_INTEGER*) Marshal.AllocHGlobal(8).ToPointer();
@@ -130,7 +130,7 @@ namespace Communicator
 		/// <summary>
 		/// Clean up any resources being used.
 		/// </summary>
-		protected override void Dispose( bool disposing )
+		protected override unsafe void Dispose( bool disposing )
 		{
 			if( disposing )
 			{
@@ -138,6 +138,14 @@ namespace Communicator
 				{
 					components.Dispose();
 				}
+			}
+			if (ticksPerSecond != null)
+			{
+				Marshal.FreeHGlobal((IntPtr)ticksPerSecond);
+				Marshal.FreeHGlobal((IntPtr)tick1);
+				Marshal.FreeHGlobal((IntPtr)tick2);
+				Marshal.FreeHGlobal((IntPtr)time);
+				ticksPerSecond = null;
 			}
  
 			base.Dispose( disposing );
@@ -161,6 +169,7 @@ namespace Communicator
 				{
 					// Ethernet connect loops until login succeeds. It leaves only when the
 					// password dialog is cancelled or the socket connect returns -1.
+					Pass?.Dispose();
 					Pass = new PasswordCtrl("...");
           
 					while (CU.connected == false)
@@ -225,6 +234,7 @@ namespace Communicator
 									CU_Device.SendMsg(msg);
 									CU_Device.ReceiveMsg();
 									CU_Device.Disconnect();
+									Pass.Dispose();
 									Pass = new PasswordCtrl("Password error");
 								}
 							}
@@ -252,6 +262,8 @@ namespace Communicator
 						FileGroup.Enabled    = true;
 						ExampleGroup.Enabled = true;
 						CmdGroup.Enabled     = true;
+						EthernetBut.Enabled  = false;
+						RS232But.Enabled     = false;
 
 						// Refresh version info
 						SetVersionInfo();
@@ -289,6 +301,8 @@ namespace Communicator
 				ConnectStat.Text = "Disconnected";
 				CU.connected     = false;
 				Connect.Text        = "Connect";
+				DemoRunning      = false;
+				RunExample.Text  = "Run";
 
 				// Disable group boxes
 				FileGroup.Enabled    = false;
@@ -441,9 +455,8 @@ namespace Communicator
 			time->QuadPart=tick2->QuadPart-tick1->QuadPart;
 			// Frequency divided by elapsed ticks gives round trips per second. 1000 divided by
 			// that gives milliseconds. For example, 3,000,000 ticks/s over 6,000 ticks is 500,
-			// which shows as 2 ms. The division is integer, so fractions are lost. A zero elapsed
-			// count would throw.
-			timer=ticksPerSecond->QuadPart/time->QuadPart;
+			// which shows as 2 ms. The division is in double, so fractions are kept.
+			timer=(double)ticksPerSecond->QuadPart/time->QuadPart;
 			CmdList.Items.Add(Convert.ToString(1000/timer));
 
 			CmdList.Items.Add(msg);
@@ -824,6 +837,7 @@ namespace Communicator
 					EditText.Text = "Edit " ;                    
 					EditText.Text = EditText.Text + ObjectsList.Text;
 					EditText.ShowDialog();
+					EditText.Dispose();
 					break;
 
 				case 1:     // counter
@@ -831,6 +845,7 @@ namespace Communicator
 					EditCount.Text = "Edit ";
 					EditCount.Text = EditCount.Text + ObjectsList.Text;
 					EditCount.ShowDialog();
+					EditCount.Dispose();
 					break;
 
 				case 2:     // time     
@@ -838,6 +853,7 @@ namespace Communicator
 					EditTime.Text = "Edit ";
 					EditTime.Text = EditTime.Text + ObjectsList.Text;
 					EditTime.ShowDialog();
+					EditTime.Dispose();
 					break;
 
 				case 3:     // date
@@ -845,6 +861,7 @@ namespace Communicator
 					EditDate.Text = "Edit ";
 					EditDate.Text = EditDate.Text + ObjectsList.Text;
 					EditDate.ShowDialog();
+					EditDate.Dispose();
 					break;
 
 				case 4:     // barcode
@@ -852,6 +869,7 @@ namespace Communicator
 					EditBarcode.Text = "Edit ";
 					EditBarcode.Text = EditBarcode.Text + ObjectsList.Text;
 					EditBarcode.ShowDialog();
+					EditBarcode.Dispose();
 					break;
 
 				case 5:     // logo
@@ -859,6 +877,7 @@ namespace Communicator
 					EditLogo.Text = "Edit ";
 					EditLogo.Text = EditLogo.Text + ObjectsList.Text;
 					EditLogo.ShowDialog();
+					EditLogo.Dispose();
 					break;
 
 			}
@@ -890,6 +909,7 @@ namespace Communicator
 		{
 			EditParms = new ParmsEdit(CU_Device);
 			EditParms.ShowDialog();
+			EditParms.Dispose();
 		}
 
 		private void IPNr_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -70,6 +70,7 @@ namespace Communicator
             // 
             this.PasswordIn.Location = new System.Drawing.Point(80, 16);
             this.PasswordIn.Name = "PasswordIn";
+            this.PasswordIn.PasswordChar = '*';
             this.PasswordIn.TabIndex = 1;
             this.PasswordIn.Text = "";
             this.PasswordIn.KeyPress += new System.Windows.Forms.KeyPressEventHandler(PasswordIn_KeyPress);
@@ -222,7 +223,23 @@ namespace Communicator
 
 								private void ParmsOK_Click(object sender, System.EventArgs e)
 								{
-												Devices.CU.ParmsData.StartDelay = Convert.ToInt32((Convert.ToDouble(Startmm.Text)*100));
+												// Every field is converted before the shared parameters change, so text that is no
+												// number (or too large) is reported and leaves them and the device as they were.
+												int startDelay, position, velocity;
+												try
+												{
+																startDelay = Convert.ToInt32((Convert.ToDouble(Startmm.Text)*100));
+																// Same rounding with the 100000 scale, so digits
+																// beyond the fifth decimal are lost.
+																position = Convert.ToInt32(Convert.ToDouble(Encoder.Text)*100000);
+																velocity = Convert.ToInt32(Velocity.Text);
+												}
+												catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+												{
+																MessageBox.Show(ex.Message, "Parameter error");
+																return;
+												}
+												Devices.CU.ParmsData.StartDelay = startDelay;
 												Devices.CU.ParmsData.Edge = EdgePos.Checked;
 												Devices.CU.ParmsData.Direction = DirRight.Checked;
 												Devices.CU.ParmsData.Endless = EndlessOn.Checked;
@@ -230,12 +247,8 @@ namespace Communicator
 																Devices.CU.ParmsData.FireMode = 1;
 												else
 																Devices.CU.ParmsData.FireMode = 0;
-												// Same rounding with the 100000 scale, so digits
-												// beyond the fifth decimal are lost.
-												Devices.CU.ParmsData.Position = Convert.ToInt32(Convert.ToDouble(Encoder.Text)*100000);
-												// Velocity must be integer text, otherwise
-												// Convert.ToInt32 throws FormatException.
-												Devices.CU.ParmsData.Velocity = Convert.ToInt32(Velocity.Text);
+												Devices.CU.ParmsData.Position = position;
+												Devices.CU.ParmsData.Velocity = velocity;
 												CU_Device_p.SetParmsData();
 								}
 				}

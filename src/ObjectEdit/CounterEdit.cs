@@ -338,6 +338,24 @@ namespace ObjectEdit
     /// </summary>
     private void CounterOK_Click(object sender, System.EventArgs e)
     {
+      // Convert.ToInt32 throws FormatException on empty or non-numeric text such as "12a", and
+      // OverflowException beyond the Int32 range, for example 3000000000. Every field is converted
+      // before the shared buffer changes, so such text is reported and leaves it and the device as
+      // they were.
+      int count, max, min, decimals, repeat;
+      try
+      {
+        count = Convert.ToInt32(CounterValue.Text);
+        max = Convert.ToInt32(CounterMax.Text);
+        min = Convert.ToInt32(CounterMin.Text);
+        decimals = Convert.ToInt32(CounterDigits.Text);
+        repeat = Convert.ToInt32(CounterRepeats.Text);
+      }
+      catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+      {
+        MessageBox.Show(ex.Message, "Counter error");
+        return;
+      }
       CU.ObjectData.Active = ActiveBox.Checked;
       if (CounterUp.Checked == true)
         CU.ObjectData.Direction = true;
@@ -347,15 +365,11 @@ namespace ObjectEdit
         CU.ObjectData.Leadin = true;
       else
         CU.ObjectData.Leadin = false;
-      // Convert.ToInt32 throws FormatException on empty or non-numeric text such as "12a", and
-      // OverflowException beyond the Int32 range, for example 3000000000. If that happens,
-      // SetObjectData is never reached, but fields assigned before the failing line are already
-      // changed in the shared buffer.
-      CU.ObjectData.Count = Convert.ToInt32(CounterValue.Text);
-      CU.ObjectData.Max = Convert.ToInt32(CounterMax.Text);
-      CU.ObjectData.Min = Convert.ToInt32(CounterMin.Text);
-      CU.ObjectData.Decimals = Convert.ToInt32(CounterDigits.Text);
-      CU.ObjectData.Repeat = Convert.ToInt32(CounterRepeats.Text);
+      CU.ObjectData.Count = count;
+      CU.ObjectData.Max = max;
+      CU.ObjectData.Min = min;
+      CU.ObjectData.Decimals = decimals;
+      CU.ObjectData.Repeat = repeat;
       // Sent only after every field parsed, so the device never receives a partly converted record
       // from this dialog.
       CU_Device_p.SetObjectData(1,ObjectNumber);

@@ -61,10 +61,13 @@ namespace ObjectEdit
 												MinOffset = MinOffset%60;
 												// Minutes carry into the hour. For example, offset
 												// 90 at CU time 10:45 gives 1 h 30 min, then ObjMin
-												// 75, so 12:15 is shown.
-												ObjMin = Devices.CU.status.sysTime.minute + MinOffset;
-												ObjHour = Devices.CU.status.sysTime.hour + HourOffset + ObjMin/60;
+												// 75, so 12:15 is shown. The sum is taken 60 higher
+												// and the hour one lower, so a negative sum borrows
+												// from the hour; the hour wraps around 24.
+												ObjMin = Devices.CU.status.sysTime.minute + MinOffset + 60;
+												ObjHour = Devices.CU.status.sysTime.hour + HourOffset + ObjMin/60 - 1;
 												ObjMin = ObjMin%60;
+												ObjHour = (ObjHour%24 + 24)%24;
 												TimeMins.Text = ObjMin.ToString();
 												TimeHours.Text = ObjHour.ToString();
 												// These labels are a snapshot taken when the dialog
@@ -339,7 +342,8 @@ namespace ObjectEdit
 
 								/// <summary>
 								/// Each sub-editor calls GetObjectData in its constructor, which
-								/// replaces the contents of the shared static ObjectData.
+								/// replaces the contents of the shared static ObjectData, so the
+								/// barcode object is read again afterwards.
 								/// ContentsType values other than 0 to 3 open nothing.
 								/// </summary>
 								private void EditContents_Click(object sender, System.EventArgs e)
@@ -350,23 +354,28 @@ namespace ObjectEdit
 																case 0:
 																				EditText = new TextEdit(ContentsNr,CU_Device_p);
 																				EditText.ShowDialog();
+																				EditText.Dispose();
 																				break;
 																//Counter
 																case 1:
 																				EditCount = new CounterEdit(ContentsNr,CU_Device_p);
 																				EditCount.ShowDialog();
+																				EditCount.Dispose();
 																				break;
 																//Time
 																case 2:
 																				EditTime = new TimeEdit(ContentsNr,CU_Device_p);
 																				EditTime.ShowDialog();
+																				EditTime.Dispose();
 																				break;
 																//Date
 																case 3:
 																				EditDate = new DateEdit(ContentsNr,CU_Device_p);
 																				EditDate.ShowDialog();
+																				EditDate.Dispose();
 																				break;
 												}
+												CU_Device_p.GetObjectData(4,ObjectNumber);
 								}
 								private void BarcodeOK_Click(object sender, System.EventArgs e)
 								{

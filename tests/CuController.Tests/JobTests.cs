@@ -41,9 +41,12 @@ namespace CuController.Tests
       OnForm(f =>
       {
         string second = null;
-        var left = Answer(Password("wrong"), d => { second = Get<StatusBar>(d, "PasswordStatus").Text; Password("cu")(d); });
+        char mask = '\0';
+        var left = Answer(d => { mask = Get<TextBox>(d, "PasswordIn").PasswordChar; Password("wrong")(d); },
+          d => { second = Get<StatusBar>(d, "PasswordStatus").Text; Password("cu")(d); });
         Click(f, "Connect");
         Assert.Empty(left);
+        Assert.Equal('*', mask);
         Assert.Equal("Password error", second);
         Assert.True(CU.connected);
         Assert.Equal("Connected", Panel(f, "ConnectStat"));
@@ -226,6 +229,22 @@ namespace CuController.Tests
     }
 
     [Fact]
+    public void C8_CounterTextThatIsNoNumberChangesNothing()
+    {
+      OnForm(f =>
+      {
+        ConnectEthernet(f);
+        Combo(f, "ObjectsList").SelectedItem = "Counter 1";
+        var left = Answer(
+          d => { Get<CheckBox>(d, "ActiveBox").Checked = false; SetText(d, "CounterValue", "12a"); Click(d, "CounterOK"); },
+          box => box.Close());
+        Click(f, "ObjectEdit");
+        Assert.Empty(left);
+        Assert.True(CU.ObjectData.Active);
+      });
+    }
+
+    [Fact]
     public void C8_TimeOffsetFollowsTheEditedHour()
     {
       OnForm(f =>
@@ -233,10 +252,26 @@ namespace CuController.Tests
         ConnectEthernet(f);
         EditObject(f, "Time 1", d => SetText(d, "TimeHours", (int.Parse(Get<Label>(d, "CUTimeHours").Text) + 2).ToString()), "TimeOK");
         Assert.Equal(120, CU.ObjectData.Offset);
-        string hours = null, cuHours = null;
-        EditObject(f, "Time 1", d => { hours = Get<Control>(d, "TimeHours").Text; cuHours = Get<Label>(d, "CUTimeHours").Text; }, "TimeCancel");
-        Assert.Equal(int.Parse(cuHours) + 2, int.Parse(hours));
+        AssertTimeShown(f, 120);
+        // Minutes below the CU's minute borrow from the hour.
+        EditObject(f, "Time 1", d => { SetText(d, "TimeHours", Get<Label>(d, "CUTimeHours").Text); SetText(d, "TimeMins", "-2"); }, "TimeOK");
+        AssertTimeShown(f, CU.ObjectData.Offset);
       });
+    }
+
+    // The time editor shows the CU clock plus the offset as a time of day.
+    static void AssertTimeShown(Communicator1 f, int offset)
+    {
+      string hours = null, mins = null, cuHours = null, cuMins = null;
+      EditObject(f, "Time 1", d =>
+      {
+        hours = Get<Control>(d, "TimeHours").Text;
+        mins = Get<Control>(d, "TimeMins").Text;
+        cuHours = Get<Label>(d, "CUTimeHours").Text;
+        cuMins = Get<Label>(d, "CUTimeMins").Text;
+      }, "TimeCancel");
+      int t = ((int.Parse(cuHours) * 60 + int.Parse(cuMins) + offset) % 1440 + 1440) % 1440;
+      Assert.Equal(t / 60 + ":" + t % 60, hours + ":" + mins);
     }
 
     [Fact]
@@ -252,6 +287,7 @@ namespace CuController.Tests
           d => Click(d, "BarcodeOK"));
         Click(f, "ObjectEdit");
         Assert.Empty(left);
+        Assert.Equal(2, CU.ObjectData.ObjNr);   // the barcode's own record was saved, not its contents'
         EditObject(f, "Logo 1", d => Get<CheckBox>(d, "LogoActive").Checked = false, "LogoOK");
 
         f.CU_Device.GetObjectData(4, 1);
@@ -280,6 +316,10 @@ namespace CuController.Tests
         });
         Click(f, "ParmsBut");
         Assert.Empty(left);
+        left = Answer(d => { SetText(d, "Startmm", "30"); SetText(d, "Encoder", "0.1x"); Click(d, "ParmsOK"); }, box => box.Close());
+        Click(f, "ParmsBut");
+        Assert.Empty(left);
+        Assert.Equal(2025, CU.ParmsData.StartDelay);   // an encoder that is no number changes nothing
         f.CU_Device.GetParmsData();
         Assert.Equal(2025, CU.ParmsData.StartDelay);
         Assert.Equal(750, CU.ParmsData.Velocity);
@@ -331,8 +371,10 @@ namespace CuController.Tests
       OnForm(f =>
       {
         ConnectEthernet(f);
-        Click(f, "Connect");
+        Click(f, "RunExample");
+        Click(f, "Connect");   // a disconnect ends the demo
         Assert.False(CU.connected);
+        Assert.Equal("Run", Get<Button>(f, "RunExample").Text);
         Assert.Equal("Disconnected", Panel(f, "ConnectStat"));
         Assert.Equal("CUmunicator", f.Text);
         Assert.False(Get<GroupBox>(f, "FileGroup").Enabled);
