@@ -697,7 +697,7 @@ namespace Communicator
                 if (launchingArgs.ApplicationData != null && string.IsNullOrEmpty(launchingArgs.ApplicationData.ApkUrl))
                 {
                     launchingArgs.ApplicationData = ReadApplicationDataFromGamestore(launchingArgs.ApplicationData.ApkPackageName, launchingArgs.LocalAppDataPath);
-                    launchingArgs.JsonFile = launchingArgs.ApplicationData.UrlJson;
+                    launchingArgs.JsonFile = launchingArgs.ApplicationData?.UrlJson;
                 }
             }
 
@@ -731,7 +731,7 @@ namespace Communicator
             if (launchingArgs.LaunchFromWeb)
             {
                 launchingArgs.ApplicationData = ReadApplicationDataFromGamestore(launchingArgs.StartupPackageName, launchingArgs.LocalAppDataPath);
-                launchingArgs.JsonFile = launchingArgs.ApplicationData.UrlJson;
+                launchingArgs.JsonFile = launchingArgs.ApplicationData?.UrlJson;
             }
 
             return launchingArgs;
@@ -759,9 +759,10 @@ namespace Communicator
             string remoteAppDataUrlPath = string.Empty;
             bool isLocalPath = false;
 
-            var uri = new Uri(jsonPath);
+            Uri uri = null;
             try
             {
+                uri = new Uri(jsonPath);
                 isLocalPath = uri.IsFile;
             }
             catch (UriFormatException)
@@ -1017,8 +1018,10 @@ namespace Communicator
 
             // prepare mutex to wait until all downloads will finish before exit
             var downloadCompletedMutex = new ManualResetEvent(false);
+            bool anyDownloaded = false;
             downloader.DownloadCompleted += (sender, args) =>
             {
+                anyDownloaded = args.Results.Any(r => r.Error == null);
                 downloadCompletedMutex.Set();
                 log.Info($"{applicationData.ApkPackageName} download completed. Downloaded {args.Results.Sum(r => r.BytesDownloaded)} bytes");
             };
@@ -1026,7 +1029,7 @@ namespace Communicator
             downloader.StartDownloadAsync(CancellationToken.None);
             downloadCompletedMutex.WaitOne();
 
-            return true;
+            return anyDownloaded;
         }
 
         /// <summary>

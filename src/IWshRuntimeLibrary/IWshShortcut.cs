@@ -9,7 +9,8 @@ namespace IWshRuntimeLibrary
 {
     /// <summary>
     /// This is a COM import. The Guid, the DispIds and the member order must match the shell's
-    /// IWshShortcut, or calls bind to the wrong slot.
+    /// IWshShortcut, or calls bind to the wrong slot; the _VtblGap members hold the slots of the
+    /// members not declared here (Hotkey get and set, RelativePath set, Load).
     /// </summary>
     [ComImport]
     [DefaultMember("FullName")]
@@ -34,8 +35,12 @@ namespace IWshRuntimeLibrary
         [DispId(1001)]
         string Description { [return: MarshalAs(UnmanagedType.BStr)] [DispId(1001)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; [param: MarshalAs(UnmanagedType.BStr), In] [DispId(1001)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] set; }
 
+        void _VtblGap1_2();
+
         [DispId(1003)]
         string IconLocation { [return: MarshalAs(UnmanagedType.BStr)] [DispId(1003)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; [param: MarshalAs(UnmanagedType.BStr), In] [DispId(1003)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] set; }
+
+        void _VtblGap2_1();
 
         [DispId(1005)]
         string TargetPath { [return: MarshalAs(UnmanagedType.BStr)] [DispId(1005)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; [param: MarshalAs(UnmanagedType.BStr), In] [DispId(1005)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] set; }
@@ -48,6 +53,8 @@ namespace IWshRuntimeLibrary
 
         [DispId(1007)]
         string WorkingDirectory { [return: MarshalAs(UnmanagedType.BStr)] [DispId(1007)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] get; [param: MarshalAs(UnmanagedType.BStr), In] [DispId(1007)] [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] set; }
+
+        void _VtblGap3_1();
 
         /// <summary>
         /// Property changes are written to the shortcut file only when Save is called.

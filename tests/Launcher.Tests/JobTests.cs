@@ -15,7 +15,10 @@ namespace Launcher.Tests
     [Fact]
     public void L1_LaunchesFromLocalJsonThenReusesTheFiles()
     {
+      string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+      Directory.CreateDirectory(desktop);
       Assert.Equal(0, Launch("ok", AppJson));
+      Assert.Empty(Directory.GetFiles(desktop));   // no empty shortcut is left where none could be made
       foreach (var f in new[] { "com.example.demo.apk", "main.1.com.example.demo.obb", "config.arm64_v8a.apk" })
         Assert.Equal(new FileInfo(Path.Combine(Store, "files", f)).Length, new FileInfo(Path.Combine(AppFolder, f)).Length);
       string saved = File.ReadAllText(Path.Combine(AppFolder, "com.example.demo.json"));

@@ -52,12 +52,14 @@ namespace Launcher.Tests
     [Theory]
     [InlineData(new[] { "AB" }, new[] { "a1", "b22" })]
     [InlineData(new[] { "A-split", "AB" }, new[] { "a1", "a1", "b22" })]
+    [InlineData(new[] { "A-cr", "AB" }, new[] { "a1", "a1", "b22" })]
     public void ReceiveHandsOnEachMessageWhole(string[] chunks, string[] expected)
     {
       var parts = new Dictionary<string, string>
       {
         ["AB"] = Msg("PlayerStarted", "a1") + Msg("PlayerStopped", "b22"),
         ["A-split"] = Msg("PlayerStarted", "a1").Substring(0, 10) + "|" + Msg("PlayerStarted", "a1").Substring(10),
+        ["A-cr"] = Msg("PlayerStarted", "a1").TrimEnd('\n') + "|\n",   // a read that ends with the CR
       };
       var sent = chunks.SelectMany(c => parts[c].Split('|')).ToList();
       int port = FakePlayer(line => sent);

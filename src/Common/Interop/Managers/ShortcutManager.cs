@@ -176,7 +176,8 @@ namespace Common.Interop.Managers
 
         /// <summary>
         /// Shell32 can only open an existing file, so an empty file is created first and then
-        /// loaded as a link. ShowCommand 0 sets no explicit window state.
+        /// loaded as a link; one it can't load is deleted again, so the fallback writes a whole
+        /// new shortcut. ShowCommand 0 sets no explicit window state.
         /// </summary>
         private bool UpdateShortcutViaShell(string shortcutPath, string targetPath, string workingDir, string iconPath, string arguments, string description = "")
         {
@@ -193,7 +194,18 @@ namespace Common.Interop.Managers
                     return false;
                 }
 
-                shortcut = this.GetExistingShortcutViaShell(shortcutPath);
+                try
+                {
+                    shortcut = this.GetExistingShortcutViaShell(shortcutPath);
+                }
+                finally
+                {
+                    if (shortcut == null)
+                    {
+                        File.Delete(shortcutPath);
+                    }
+                }
+
                 if (shortcut == null)
                 {
                     log.Error($"Can't read shortcut file '{shortcutPath}' after create (via Shell32).");
@@ -354,8 +366,8 @@ namespace Common.Interop.Managers
         }
 
         /// <summary>
-        /// Failures are only logged. The source bytes are buffered in memory before the file is
-        /// truncated, so the converter can read them while writing over the same path.
+        /// Failures are only logged. The icon is converted in memory and written over the file
+        /// only when the conversion succeeds, so a failed one leaves the image as it was.
         /// </summary>
         private void PrepareIconBeforeUse(string iconPath)
         {
@@ -380,11 +392,12 @@ namespace Common.Interop.Managers
                     log.Warn($"The file '{iconPath}' isn't an icon format file.");
                     log.Info($"Trying to convert the file '{iconPath}' to icon format.");
                     using (var iconStream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(iconPath)))
-                    using (var fileStream = System.IO.File.Open(iconPath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite))
+                    using (var fileStream = new System.IO.MemoryStream())
                     {
 
                         if (PngIconConverter.ConvertToIcon(iconStream, fileStream))
                         {
+                            System.IO.File.WriteAllBytes(iconPath, fileStream.ToArray());
                             log.Info($"The file '{iconPath}' was successfully converted to an icon.");
                         }
                         else

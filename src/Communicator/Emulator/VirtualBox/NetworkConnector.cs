@@ -101,13 +101,14 @@ namespace Communicator.Emulator.VirtualBox {
 
 		public void Connect(string host,int port){
 			
-			var entry = System.Net.Dns.GetHostEntry(host);
+			var entry = System.Net.Dns.GetHostAddresses(host);
 
-			IPEndPoint remoteEP=new  IPEndPoint(IPAddress.Loopback,port);
+			IPEndPoint remoteEP=new  IPEndPoint(Array.Find(entry, a => a.AddressFamily == AddressFamily.InterNetwork),port);
 
 
 			log.InfoFormat("Connecting to : {0}",remoteEP);
 
+			client?.Close();
 			client=new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Tcp);
 			client.NoDelay=true;
 
@@ -298,15 +299,16 @@ namespace Communicator.Emulator.VirtualBox {
 				if (sendQueue.Count > 0)
 				{
 					p = sendQueue.Peek();
+				}else
+				{
+					// Released under the lock: a Send that queues after this starts a new chain.
+					Interlocked.Exchange(ref sendProcessing,0);
 				}
 			}
 
 			if (p != null)
 			{
 				StartSendPackets();
-			}else
-			{
-				Interlocked.Exchange(ref sendProcessing,0);
 			}
 			log.Debug("Data have been sent");
 		}
@@ -373,8 +375,9 @@ namespace Communicator.Emulator.VirtualBox {
 							}
 						}
 
-						// A CR followed by LF ends a message; extra CRs before the LF are skipped.
-						if(state.State== ReadState.CR){
+						// A CR followed by LF ends a message; extra CRs before the LF are skipped. A CR
+						// that ends the read waits for the next read's bytes.
+						if(state.State== ReadState.CR && offset<bytesRead){
 							if(state.Buffer[offset]==(byte)(13)){
 								offset++;
 								continue;
@@ -497,7 +500,7 @@ namespace Communicator.Emulator.VirtualBox {
 			if (disposing)
 			{
 				sendQueue.Clear();
-				client.Close();
+				client?.Close();
 			}
 
 		}

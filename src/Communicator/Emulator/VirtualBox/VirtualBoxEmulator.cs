@@ -466,7 +466,7 @@ namespace Communicator.Emulator.VirtualBox
 			}
 			log.Info ("Starting: mobiplayer.exe " + param);
             
-			Process.Start (new ProcessStartInfo{ WorkingDirectory = playerDirectory, FileName = "mobiplayer.exe", Arguments = param });
+			Process.Start (new ProcessStartInfo{ WorkingDirectory = playerDirectory, FileName = "mobiplayer.exe", Arguments = param })?.Dispose();
 
 			var rez=SpinWait.SpinUntil(IsRunning,TimeSpan.FromSeconds(startTimeout));
 
