@@ -94,7 +94,7 @@ namespace Communicator
 
             log.InfoFormat("--------------- Communicator started v. {0} ---------------", Application.ProductVersion);
 
-            using (Mutex mutex = new Mutex(false, @"Global\C272F223-9A83-4C83-BE19-702562D31F17"))
+            using (Mutex mutex = new Mutex(false, @"Global\" + ProductSettings.AppGuid))
             {
                 if (!mutex.WaitOne(0, false))
                 {
@@ -341,7 +341,7 @@ namespace Communicator
                     emu.Start(null, launchingArgs.EditMode, null);
 
                     double curProgress = EmulatorStartedProgress;
-                    UpdateProgress((int)(curProgress * 100));
+                    UpdateProgress(curProgress * 100);
 
                     if (form?.IsHandleCreated == true)
                     {
@@ -359,7 +359,7 @@ namespace Communicator
                                                                             launchingArgs: launchingArgs);
 
                     curProgress += downloadApkProgress;
-                    UpdateProgress((int)(100 * curProgress));
+                    UpdateProgress(100 * curProgress);
 
                     int timeout = emu.Timeout;
                     int bootAnimationPassed = 0;
@@ -895,11 +895,11 @@ namespace Communicator
                         if (saveJsonToFile)
                         {
                             // Save json to local folder and delete unpack files
-                            var apkFolder = SaveData(serverAppData, localAppDataPath);
+                            var savedJsonPath = SaveData(serverAppData, localAppDataPath);
 
                             if (isApplicationData)
                             {
-                                localJsonFilePath = apkFolder;
+                                localJsonFilePath = savedJsonPath;
                             }
                         }
 
@@ -1016,18 +1016,18 @@ namespace Communicator
                 }
             };
 
-            // prepare mutex to wait until all downloads will finish before exit
-            var downloadCompletedMutex = new ManualResetEvent(false);
+            // prepare an event to wait until all downloads will finish before exit
+            var downloadCompleted = new ManualResetEvent(false);
             bool anyDownloaded = false;
             downloader.DownloadCompleted += (sender, args) =>
             {
                 anyDownloaded = args.Results.Any(r => r.Error == null);
-                downloadCompletedMutex.Set();
+                downloadCompleted.Set();
                 log.Info($"{applicationData.ApkPackageName} download completed. Downloaded {args.Results.Sum(r => r.BytesDownloaded)} bytes");
             };
             // not passing cancellation token from here to avoid collisions with main thread. can change if needed
             downloader.StartDownloadAsync(CancellationToken.None);
-            downloadCompletedMutex.WaitOne();
+            downloadCompleted.WaitOne();
 
             return anyDownloaded;
         }
@@ -1062,7 +1062,7 @@ namespace Communicator
                 PngIconConverter.ConvertToIcon(stream, outputFileStream);
             }
 
-            log.DebugFormat("APK icon '" + iconPath + "' was successfully downloaded", string.Empty);
+            log.DebugFormat("APK icon '{0}' was successfully downloaded", iconPath);
         }
 
         /// <summary>
@@ -1109,7 +1109,7 @@ namespace Communicator
         {
             var localJsonPath = string.Empty;
 
-            string apkFolderPath;
+            string jsonFileName;
             var jsonFolderPath = localAppDataPath;
 
             if (!string.IsNullOrEmpty(data.UrlJson))
@@ -1117,7 +1117,7 @@ namespace Communicator
                 if (typeof(T) == typeof(ApplicationData))
                 {
                     var applicationData = data as ApplicationData;
-                    apkFolderPath = Path.GetFileName(
+                    jsonFileName = Path.GetFileName(
                         new Uri(CommonAppDataManager.ParseTemplateUrl(
                             new CommonAppData
                             {
@@ -1133,10 +1133,10 @@ namespace Communicator
                 }
                 else
                 {
-                    apkFolderPath = "playstore.json";
+                    jsonFileName = "playstore.json";
                 }
 
-                localJsonPath = Path.Combine(jsonFolderPath, apkFolderPath);
+                localJsonPath = Path.Combine(jsonFolderPath, jsonFileName);
 
                 try
                 {

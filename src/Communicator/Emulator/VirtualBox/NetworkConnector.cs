@@ -114,17 +114,17 @@ namespace Communicator.Emulator.VirtualBox {
 
 			// Retries Connect until it succeeds or 200 seconds pass. Only a SocketException causes
 			// a retry; any other exception escapes.
-			bool rez2=SpinWait.SpinUntil(()=>{
+			bool connected=SpinWait.SpinUntil(()=>{
 				try{
 					client.Connect(remoteEP);
-				}catch(SocketException  exception){
+				}catch(SocketException){
 					log.Debug("Can't connect to mobiplayer, retrying");
 					return false;
 				}
 				log.Debug("Connected to mobiplayer");	
 				return true;
 			},TimeSpan.FromSeconds(connectTimeout));
-			if(!rez2){
+			if(!connected){
 				throw new System.TimeoutException("Connection timeout during connecting to mobiplayer");
 			}
 
@@ -370,7 +370,7 @@ namespace Communicator.Emulator.VirtualBox {
 					while(offset<bytesRead){
 
 						if(state.State==ReadState.LF){
-							if(state.Buffer[offset++]==(byte)(13)){
+							if(state.Buffer[offset++]==13){
 								state.State=ReadState.CR;
 							}
 						}
@@ -378,11 +378,11 @@ namespace Communicator.Emulator.VirtualBox {
 						// A CR followed by LF ends a message; extra CRs before the LF are skipped. A CR
 						// that ends the read waits for the next read's bytes.
 						if(state.State== ReadState.CR && offset<bytesRead){
-							if(state.Buffer[offset]==(byte)(13)){
+							if(state.Buffer[offset]==13){
 								offset++;
 								continue;
 							}
-							if(state.Buffer[offset]==(byte)(10)){
+							if(state.Buffer[offset]==10){
 								if(offset-1>count){
 									if(state.Stream==null){
 										state.Stream=new System.IO.MemoryStream();

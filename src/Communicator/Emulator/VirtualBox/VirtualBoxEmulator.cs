@@ -99,7 +99,7 @@ namespace Communicator.Emulator.VirtualBox
 
 		public int Timeout {
 			get{
-				return VirtualBoxEmulator.launchTimeout;
+				return launchTimeout;
 			}
 		}
 
@@ -468,7 +468,7 @@ namespace Communicator.Emulator.VirtualBox
             
 			Process.Start (new ProcessStartInfo{ WorkingDirectory = playerDirectory, FileName = "mobiplayer.exe", Arguments = param })?.Dispose();
 
-			var rez=SpinWait.SpinUntil(IsRunning,TimeSpan.FromSeconds(startTimeout));
+			SpinWait.SpinUntil(IsRunning,TimeSpan.FromSeconds(startTimeout));
 
 
 
