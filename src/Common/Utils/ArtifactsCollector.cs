@@ -1,3 +1,5 @@
+using Common.Interfaces;
+using Common.StatisticsMessaging;
 using log4net;
 using System;
 using System.Diagnostics;
@@ -16,19 +18,19 @@ namespace Common.Utils
         /// Returns false when the reporter is missing, exits non-zero, or anything throws. A failed
         /// desktop copy still returns true.
         /// </summary>
-        public static bool CollectArtifacts(Interfaces.IStatistics stats, string installPath, string userProfilePath, string desktopPath = null)
+        public static bool CollectArtifacts(IStatistics stats, string installPath, string userProfilePath, string desktopPath = null)
         {
             try
             {
-                var exePath = System.IO.Path.Combine(System.IO.Path.Combine(installPath, "utils"), "artifacts_reporter.exe");
+                var exePath = Path.Combine(Path.Combine(installPath, "utils"), "artifacts_reporter.exe");
                 var zipFileName = "artifacts.zip";
 
                 // The trailing backslash is trimmed because inside a quoted argument, \" would
                 // escape the closing quote.
-                var tmpDir = System.IO.Path.GetTempPath().TrimEnd('\\');
-                var zipPath = System.IO.Path.Combine(tmpDir, zipFileName);
+                var tmpDir = Path.GetTempPath().TrimEnd('\\');
+                var zipPath = Path.Combine(tmpDir, zipFileName);
 
-                if (!System.IO.File.Exists(exePath))
+                if (!File.Exists(exePath))
                 {
                     log.Error($"Artifacts reporter can't be found at {exePath}");
                     return false;
@@ -71,7 +73,7 @@ namespace Common.Utils
 
                 // Uploads the fixed temp path, which may hold a zip left over from an earlier run
                 // if the reporter exits 0 without writing one.
-                stats.SendFile(zipPath, StatisticsMessaging.UploadFileType.ArtifactsLog);
+                stats.SendFile(zipPath, UploadFileType.ArtifactsLog);
 
                 if (string.IsNullOrEmpty(desktopPath))
                 {
@@ -80,11 +82,11 @@ namespace Common.Utils
 
                 try
                 {
-                    if (System.IO.Directory.Exists(desktopPath))
+                    if (Directory.Exists(desktopPath))
                     {
                         // The UTC timestamp to the second makes a name collision unlikely; a
                         // collision throws from Copy and is only logged.
-                        System.IO.File.Copy(zipPath, System.IO.Path.Combine(desktopPath, $"Playstore_report_{DateTime.UtcNow:yyyy.MM.dd_HH-mm-ss}.zip"));
+                        File.Copy(zipPath, Path.Combine(desktopPath, $"Playstore_report_{DateTime.UtcNow:yyyy.MM.dd_HH-mm-ss}.zip"));
                     }
                 }
                 catch (Exception ex)
@@ -102,6 +104,6 @@ namespace Common.Utils
             return false;
         }
 
-        private static readonly log4net.ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
     }
 }

@@ -269,7 +269,7 @@ namespace Common.Interop.Managers
         /// Returns null when the file is missing or the shell cannot resolve it as a link.
         /// Shell.Application is late-bound through its ProgID.
         /// </summary>
-        private Shell32.ShellLinkObject GetExistingShortcutViaShell(string shortcutPath)
+        private ShellLinkObject GetExistingShortcutViaShell(string shortcutPath)
         {
             if (!File.Exists(shortcutPath))
             {
@@ -290,7 +290,7 @@ namespace Common.Interop.Managers
 
             var folderItem = folder?.Items()?.Item(fileName);
 
-            return folderItem?.GetLink as Shell32.ShellLinkObject;
+            return folderItem?.GetLink as ShellLinkObject;
         }
 
         private IWshRuntimeLibrary.IWshShortcut GetExistingShortcutViaIWsh(string shortcutPath)
@@ -301,9 +301,7 @@ namespace Common.Interop.Managers
             }
 
             var shell = new IWshRuntimeLibrary.WshShell();
-            var shortcut = shell.CreateShortcut(shortcutPath) as IWshRuntimeLibrary.IWshShortcut;
-
-            return shortcut;
+            return shell.CreateShortcut(shortcutPath) as IWshRuntimeLibrary.IWshShortcut;
         }
 
         /// <summary>
@@ -349,9 +347,9 @@ namespace Common.Interop.Managers
 
                 this.uninstallDataManager.WriteFile(data);
             }
-            catch (System.Exception ex2)
+            catch (System.Exception ex)
             {
-                this.SendError("Error during updating of Uninstall Data.", ex2);
+                this.SendError("Error during updating of Uninstall Data.", ex);
             }
         }
 
@@ -391,13 +389,13 @@ namespace Common.Interop.Managers
                 {
                     log.Warn($"The file '{iconPath}' isn't an icon format file.");
                     log.Info($"Trying to convert the file '{iconPath}' to icon format.");
-                    using (var iconStream = new System.IO.MemoryStream(System.IO.File.ReadAllBytes(iconPath)))
-                    using (var fileStream = new System.IO.MemoryStream())
+                    using (var imageStream = new MemoryStream(File.ReadAllBytes(iconPath)))
+                    using (var iconStream = new MemoryStream())
                     {
 
-                        if (PngIconConverter.ConvertToIcon(iconStream, fileStream))
+                        if (PngIconConverter.ConvertToIcon(imageStream, iconStream))
                         {
-                            System.IO.File.WriteAllBytes(iconPath, fileStream.ToArray());
+                            File.WriteAllBytes(iconPath, iconStream.ToArray());
                             log.Info($"The file '{iconPath}' was successfully converted to an icon.");
                         }
                         else
