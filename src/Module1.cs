@@ -11,38 +11,38 @@ class Module1 {
     /// </summary>
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int QueryPerformanceFrequency(_LARGE_INTEGER* p0);
+    public static unsafe extern int QueryPerformanceFrequency(_LARGE_INTEGER* lpFrequency);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int QueryPerformanceCounter(_LARGE_INTEGER* p0);
+    public static unsafe extern int QueryPerformanceCounter(_LARGE_INTEGER* lpPerformanceCount);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int SetCommTimeouts(void* p0, _COMMTIMEOUTS* p1);
+    public static unsafe extern int SetCommTimeouts(void* hFile, _COMMTIMEOUTS* lpCommTimeouts);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int SetCommState(void* p0, _DCB* p1);
+    public static unsafe extern int SetCommState(void* hFile, _DCB* lpDCB);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int GetCommState(void* p0, _DCB* p1);
+    public static unsafe extern int GetCommState(void* hFile, _DCB* lpDCB);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int SetupComm(void* p0, UInt32 p1, UInt32 p2);
+    public static unsafe extern int SetupComm(void* hFile, UInt32 dwInQueue, UInt32 dwOutQueue);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int CloseHandle(void* p0);
+    public static unsafe extern int CloseHandle(void* hObject);
 
     /// <summary>
     /// This is the ANSI variant, so the path must be a null-terminated single-byte string.
     /// </summary>
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void* CreateFileA(SByte* p0, UInt32 p1, UInt32 p2, _SECURITY_ATTRIBUTES* p3, UInt32 p4, UInt32 p5, void* p6);
+    public static unsafe extern void* CreateFileA(SByte* lpFileName, UInt32 dwDesiredAccess, UInt32 dwShareMode, _SECURITY_ATTRIBUTES* lpSecurityAttributes, UInt32 dwCreationDisposition, UInt32 dwFlagsAndAttributes, void* hTemplateFile);
 
     /// <summary>
     /// The byte count written is returned through the UInt32 pointer. A zero return means failure,
@@ -50,11 +50,11 @@ class Module1 {
     /// </summary>
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int WriteFile(void* p0, void* p1, UInt32 p2, UInt32* p3, _OVERLAPPED* p4);
+    public static unsafe extern int WriteFile(void* hFile, void* lpBuffer, UInt32 nNumberOfBytesToWrite, UInt32* lpNumberOfBytesWritten, _OVERLAPPED* lpOverlapped);
 
     [DllImport("kernel32", SetLastError=true),
      System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int ReadFile(void* p0, void* p1, UInt32 p2, UInt32* p3, _OVERLAPPED* p4);
+    public static unsafe extern int ReadFile(void* hFile, void* lpBuffer, UInt32 nNumberOfBytesToRead, UInt32* lpNumberOfBytesRead, _OVERLAPPED* lpOverlapped);
 
     /// <summary>
     /// Entry point taking native-style arguments; the arguments are not used and 0 is always
@@ -67,8 +67,7 @@ class Module1 {
             Thread.CurrentThread.ApartmentState = ApartmentState.STA;
         // Blocks until the main form closes, so the return below runs only at shutdown.
         Application.Run(new Communicator.Communicator1());
-        int ret = 0;
-        return ret;
+        return 0;
     }
 }
 

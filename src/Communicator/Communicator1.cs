@@ -159,13 +159,12 @@ namespace Communicator
 
             private void CUConnect()
 		{
-			bool       true_loc = true;
 			int        response;
       
 			if (!CU.connected)
 			{
 				// Check the outocome of connect
-				if (EthernetBut.Checked == true_loc)
+				if (EthernetBut.Checked)
 				{
 					// Ethernet connect loops until login succeeds. It leaves only when the
 					// password dialog is cancelled or the socket connect returns -1.
@@ -284,7 +283,7 @@ namespace Communicator
 				timer1.Stop();
 
 				// Choice of RS232 or Ethernet connection
-				if (EthernetBut.Checked == true_loc)
+				if (EthernetBut.Checked)
 				{
 					// Send logoff message
 					msg = "CMD:D#";
@@ -370,8 +369,7 @@ namespace Communicator
 			CU_Device.reqStatusInfo();
 			// If the selected file is not in the list, IndexOf returns -1, which leaves the combo
 			// with no selection.
-			int sel = PrintFiles.Items.IndexOf(CU.status.selectedFile);
-			PrintFiles.SelectedIndex = sel;
+			PrintFiles.SelectedIndex = PrintFiles.Items.IndexOf(CU.status.selectedFile);
 		}
 		/******************************************************************************************/
 		/***   SetObjectList   		                                                     ***/
@@ -535,8 +533,6 @@ namespace Communicator
 
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
-			bool       true_loc = true;
-
 			// The tick stops the timer while it works and restarts it at the end. This prevents
 			// overlapping polls when a device round trip takes longer than the interval.
 			timer1.Stop();
@@ -549,7 +545,7 @@ namespace Communicator
 				{
 					CU_Device.reqStatusInfo();
 
-					if (CU.status.printActive == true_loc)
+					if (CU.status.printActive)
 					{
 						PrinterStatus.Text  = "printer active";
 						PrintCounter.Text   = CU.status.printCount.ToString();
