@@ -17,7 +17,7 @@ namespace CuController.Tests
     static string Panel(Form f, string n) => Get<StatusBarPanel>(f, n).Text;
 
     [Fact]
-    public void C1_FindsTheCuAndSearchesAgain()
+    public void FindsTheCuAndSearchesAgain()
     {
       OnForm(f =>
       {
@@ -36,7 +36,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C2_WrongPasswordAsksAgainThenConnects()
+    public void WrongPasswordAsksAgainThenConnects()
     {
       OnForm(f =>
       {
@@ -55,7 +55,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C2_CancelLeavesDisconnected()
+    public void CancelLeavesDisconnected()
     {
       OnForm(f =>
       {
@@ -68,7 +68,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C3_Rs232_ConnectsEditsRunsDemoAndDisconnects()
+    public void Rs232_ConnectsEditsRunsDemoAndDisconnects()
     {
       OnForm(f =>
       {
@@ -92,7 +92,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C4_VersionsAndDeviceNameInTitle()
+    public void VersionsAndDeviceNameInTitle()
     {
       OnForm(f =>
       {
@@ -106,7 +106,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C5_StatusBarShowsPrinterCountAndClock()
+    public void StatusBarShowsPrinterCountAndClock()
     {
       OnForm(f =>
       {
@@ -120,7 +120,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C6_SelectsAnotherFileAndSendsANewOneWithItsFont()
+    public void SelectsAnotherFileAndSendsANewOneWithItsFont()
     {
       string dir = Path.Combine(Path.GetTempPath(), "cu-files-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(dir);
@@ -171,7 +171,7 @@ namespace CuController.Tests
       c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
 
     [Fact]
-    public void C7_ListsTheObjectsOfTheSelectedFile()
+    public void ListsTheObjectsOfTheSelectedFile()
     {
       OnForm(f =>
       {
@@ -203,7 +203,7 @@ namespace CuController.Tests
     [InlineData("Counter 1", "CounterMax", "500")]
     [InlineData("Time 1", "TimeFormat", "HH.MM")]
     [InlineData("Date 1", "DateFormat", "YY-MM-DD")]
-    public void C8_EditedObjectReadsBack(string obj, string field, string value)
+    public void EditedObjectReadsBack(string obj, string field, string value)
     {
       OnForm(f =>
       {
@@ -217,7 +217,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C8_CounterSavedUnchangedKeepsItsChoices()
+    public void CounterSavedUnchangedKeepsItsChoices()
     {
       OnForm(f =>
       {
@@ -229,7 +229,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C8_CounterTextThatIsNoNumberChangesNothing()
+    public void CounterTextThatIsNoNumberChangesNothing()
     {
       OnForm(f =>
       {
@@ -245,7 +245,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C8_TimeOffsetFollowsTheEditedHour()
+    public void TimeOffsetFollowsTheEditedHour()
     {
       OnForm(f =>
       {
@@ -275,7 +275,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C8_BarcodeSymbologyContentsAndLogo()
+    public void BarcodeSymbologyContentsAndLogo()
     {
       OnForm(f =>
       {
@@ -300,7 +300,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C9_SystemParametersReadBack()
+    public void SystemParametersReadBack()
     {
       OnForm(f =>
       {
@@ -330,7 +330,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C10_CommandFromTheListIsSent()
+    public void CommandFromTheListIsSent()
     {
       OnForm(f =>
       {
@@ -347,7 +347,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C11_DemoStepsTextObjectsAndShowsRoundTrip()
+    public void DemoStepsTextObjectsAndShowsRoundTrip()
     {
       OnForm(f =>
       {
@@ -366,7 +366,7 @@ namespace CuController.Tests
     }
 
     [Fact]
-    public void C12_DisconnectLogsOffAndResetsTheWindow()
+    public void DisconnectLogsOffAndResetsTheWindow()
     {
       OnForm(f =>
       {

@@ -13,7 +13,7 @@ namespace Launcher.Tests
     string AppJson => Path.Combine(Store, "app.json");
 
     [Fact]
-    public void L1_LaunchesFromLocalJsonThenReusesTheFiles()
+    public void LaunchesFromLocalJsonThenReusesTheFiles()
     {
       string desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
       Directory.CreateDirectory(desktop);
@@ -33,7 +33,7 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L2_LaunchesThroughTheWeb()
+    public void LaunchesThroughTheWeb()
     {
       Assert.Equal(0, Launch("ok", "web=com.example.demo"));
       Assert.Contains("\"Status\":\"AppStartedFromWeb\"", Statistics);
@@ -42,7 +42,7 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L3_LaunchesFromTheUriProtocol()
+    public void LaunchesFromTheUriProtocol()
     {
       Assert.Equal(0, Launch("ok", "belvoto:?json=http://127.0.0.1:45080/api30/getAppJson/en/com.example.demo.json&extId=ext-42"));
       Assert.Contains("\"State\": \"PlayerWindowShown\"", File.ReadAllText(PlayerLog));
@@ -50,14 +50,14 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L3_UriWithoutQueryExitsWithoutLaunching()
+    public void UriWithoutQueryExitsWithoutLaunching()
     {
       Assert.Equal(0, Launch("ok", "belvoto:"));
       Assert.False(File.Exists(PlayerLog));
     }
 
     [Fact]
-    public void L4_HideformReportsToTheProgressWindow()
+    public void HideformReportsToTheProgressWindow()
     {
       Assert.Equal(0, Launch("ok", AppJson, "hideform"));
       WaitFor(() => WindowCalls.Contains("ProgressComplete"), 10);
@@ -66,14 +66,14 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L5_EditModeIsSentToThePlayer()
+    public void EditModeIsSentToThePlayer()
     {
       Assert.Equal(0, Launch("ok", AppJson, "edit"));
       Assert.Contains("\"EditMode\":true", File.ReadAllText(PlayerLog));
     }
 
     [Fact]
-    public void L6_DisabledAppShowsItsFormAndExits1OnOk()
+    public void DisabledAppShowsItsFormAndExits1OnOk()
     {
       int exit = -1;
       var launch = new Thread(() => exit = Launch("ok", Path.Combine(Store, "disabled.json")));
@@ -94,7 +94,7 @@ namespace Launcher.Tests
     [InlineData("app-fail", "hideform", 1, null, true)]
     [InlineData("close-while-running", "", 1, null, false)]
     [InlineData("login-closed", "", 0, null, false)]
-    public void L7_PlayerFailures(string playerMode, string launchMode, int exitCode, string message, bool reported)
+    public void PlayerFailures(string playerMode, string launchMode, int exitCode, string message, bool reported)
     {
       Assert.Equal(exitCode, Launch(playerMode, AppJson, launchMode));
       var boxes = MessageBoxes();
@@ -106,7 +106,7 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L8_VideoIsReusedWhileItsSizeMatches()
+    public void VideoIsReusedWhileItsSizeMatches()
     {
       string video = Path.Combine(Data, "video", "intro.mp4");
       Assert.Equal(0, Launch("ok", AppJson));
@@ -120,7 +120,7 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L8_NoPingAnswerShowsTheConnectionMessageAndLaunches()
+    public void NoPingAnswerShowsTheConnectionMessageAndLaunches()
     {
       // A copy of the installed launcher whose PingServers names a closed port.
       string copy = NewDir("launcher");
@@ -133,7 +133,7 @@ namespace Launcher.Tests
     }
 
     [Fact]
-    public void L9_StatisticsReachTheServer()
+    public void StatisticsReachTheServer()
     {
       Assert.Equal(0, Launch("ok", AppJson));
       string hwid = File.ReadAllText(Path.Combine(Data, "hwid"));
