@@ -101,9 +101,9 @@ namespace Communicator.Emulator.VirtualBox {
 
 		public void Connect(string host,int port){
 			
-			var entry = System.Net.Dns.GetHostAddresses(host);
+			var addresses = System.Net.Dns.GetHostAddresses(host);
 
-			IPEndPoint remoteEP=new  IPEndPoint(Array.Find(entry, a => a.AddressFamily == AddressFamily.InterNetwork),port);
+			IPEndPoint remoteEP=new  IPEndPoint(Array.Find(addresses, a => a.AddressFamily == AddressFamily.InterNetwork),port);
 
 
 			log.InfoFormat("Connecting to : {0}",remoteEP);
