@@ -75,14 +75,17 @@ namespace Launcher.Tests
     [Fact]
     public void DisabledAppShowsItsFormAndExits1OnOk()
     {
+      // hideform: with the splash form, its thread and this form's would both draw through libgdiplus,
+      // which under mono is not safe across threads and now and then crashes the launcher.
       int exit = -1;
-      var launch = new Thread(() => exit = Launch("ok", Path.Combine(Store, "disabled.json")));
+      var launch = new Thread(() => exit = Launch("ok", Path.Combine(Store, "disabled.json"), "hideform"));
       launch.Start();
       string window = "";
       WaitFor(() => (window = Run("xdotool", "search --onlyvisible --name \"^Demo Game$\"")).Length > 0, 60);
       // Clicks OK (its middle, 210,100); a click that comes before the button is up is lost, so it clicks until the launch ends.
       WaitFor(() => { Run("xdotool", "mousemove --window " + window.Split('\n')[0] + " 210 100 click 1"); return launch.Join(1000); }, 60);
       Assert.Equal(1, exit);
+      Assert.Contains("ProgressComplete", WindowCalls);
       Assert.False(File.Exists(PlayerLog));
     }
 
